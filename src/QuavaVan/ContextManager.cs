@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace QuavaVan
+{
+	/// <summary>
+	/// Stack of open screens. Only the top one is entered or resumed, and the one beneath it is
+	/// paused. The constructor is private, so get the instance through MSingleton.
+	/// </summary>
+	public class ContextManager
+	{
+		private Stack<BaseContext> _contextStack = new Stack<BaseContext>();
+
+		private ContextManager()
+		{
+		}
+
+		public void Push(BaseContext nextContext)
+		{
+			// The current top is paused before the new context covers it.
+			if (this._contextStack.Count != 0)
+			{
+				BaseContext context = this._contextStack.Peek();
+				BaseView view = MSingleton<UIManager>.Instance.GetSingleUI(context.ViewType).GetComponent<BaseView>();
+				view.OnPause(context);
+			}
+			this._contextStack.Push(nextContext);
+			BaseView view2 = MSingleton<UIManager>.Instance.GetSingleUI(nextContext.ViewType).GetComponent<BaseView>();
+			view2.OnEnter(nextContext);
+		}
+
+		public void Pop()
+		{
+			if (this._contextStack.Count != 0)
+			{
+				BaseContext context = this._contextStack.Peek();
+				this._contextStack.Pop();
+				BaseView view = MSingleton<UIManager>.Instance.GetSingleUI(context.ViewType).GetComponent<BaseView>();
+				view.OnExit(context);
+			}
+			// Pop on an empty stack does nothing. After a pop, the newly exposed screen is
+			// resumed.
+			if (this._contextStack.Count != 0)
+			{
+				BaseContext context2 = this._contextStack.Peek();
+				BaseView view2 = MSingleton<UIManager>.Instance.GetSingleUI(context2.ViewType).GetComponent<BaseView>();
+				view2.OnResume(context2);
+			}
+		}
+
+		public BaseContext PeekOrNull()
+		{
+			if (this._contextStack.Count != 0)
+			{
+				return this._contextStack.Peek();
+			}
+			return null;
+		}
+	}
+}
