@@ -1164,7 +1164,7 @@ public class CharacterSelectView : BaseView
 	{
 		// The active toggle in NGUI group 2 decides which category is bought, so the toggle object
 		// names must match these cases.
-		GameObject activeToggle = UIToggle.GetActiveToggle(2);
+		GameObject activeToggle = UIToggle.GetActiveToggle(2).gameObject;
 		string name = activeToggle.name;
 		switch (name)
 		{
@@ -1262,7 +1262,7 @@ public class CharacterSelectView : BaseView
 
 	public void OnBuyBtnSuperCoinClick()
 	{
-		GameObject activeToggle = UIToggle.GetActiveToggle(2);
+		GameObject activeToggle = UIToggle.GetActiveToggle(2).gameObject;
 		string name = activeToggle.name;
 		switch (name)
 		{

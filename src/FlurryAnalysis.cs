@@ -54,6 +54,8 @@ public class FlurryAnalysis
 	/// <summary>
 	/// The only constructor is private, so instances can be created only inside this class.
 	/// </summary>
+	public static FlurryAnalysis Instance { get { return QuavaVan.MSingleton<FlurryAnalysis>.Instance; } }
+
 	private FlurryAnalysis()
 	{
 	}

@@ -266,7 +266,7 @@ public class LevelSelectView : BaseView {
 		if(level.unlockSuperCoinPrice <= PlayerData.Instance.SuperCoins){
 			AudioManager.Instance.PlayBtnClickAndUnlock();
 			PlayerData.Instance.SuperCoins -= level.unlockSuperCoinPrice;
-			PlayerData.Instance.AddLevel(level.levelName);
+			PlayerData.Instance.AddLevel(level.levelName, 0);
 			PlayerData.Instance.usedLevel = level.levelName;
 			PlayerData.Instance.Save();
 

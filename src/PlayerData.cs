@@ -57,6 +57,8 @@ public class PlayerData {
 	public bool purchaseFistSell;
 	public bool purchaseSecondSell;
 
+	public static PlayerData Instance { get { return QuavaVan.MSingleton<PlayerData>.Instance; } }
+
 	private PlayerData()
 	{
 		Load ();

@@ -134,6 +134,8 @@ public class PlayerSelectedInfo {
     /// <summary>
     /// Session defaults. None of these are read from or written to the save file.
     /// </summary>
+    public static PlayerSelectedInfo Instance { get { return MSingleton<PlayerSelectedInfo>.Instance; } }
+
     private PlayerSelectedInfo()
     {
         showFullScreenSmallAtMainMenu = true;

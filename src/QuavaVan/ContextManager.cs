@@ -11,6 +11,8 @@ namespace QuavaVan
 	{
 		private Stack<BaseContext> _contextStack = new Stack<BaseContext>();
 
+		public static ContextManager Instance { get { return MSingleton<ContextManager>.Instance; } }
+
 		private ContextManager()
 		{
 		}

@@ -1,0 +1,8 @@
+public enum CameraState
+{
+	Normal,
+	Closeup,
+	Death,
+	Parachute,
+	Helicopter
+}

@@ -1,0 +1,9 @@
+public enum ConditionType
+{
+	FinishTheGame,
+	GetXplace,
+	LowFlyXs,
+	ThroughXCircle,
+	GetXScore,
+	FinishInXs
+}

@@ -1,0 +1,6 @@
+public enum HelmetAbilityType
+{
+	AddAccelerateDuration,
+	AddRemainTime,
+	AddScore
+}

@@ -1,0 +1,7 @@
+public enum LevelType
+{
+	Rank,
+	PickUpCollection,
+	Eliminate,
+	TimeLimited
+}

@@ -1,0 +1,5 @@
+public delegate void OnPurcasePackageSuccess(string skuId);
+
+public delegate void OnFullSCreenExitClosedListener();
+
+public delegate void OnUnityAdsFinish();

@@ -1,0 +1,6 @@
+public enum SelectSceneStartView
+{
+	Suit,
+	Terrain,
+	Level
+}

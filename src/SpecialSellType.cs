@@ -1,0 +1,6 @@
+public enum SpecialSellType
+{
+	None,
+	First,
+	Second
+}

@@ -1,0 +1,2 @@
+// temporary scaffold, replaced by the real view
+public class TerrainSelectView : QuavaVan.BaseView { public void OnBackBtnClick() { } }
