@@ -40,8 +40,7 @@ public static class Host
                 PlayerLoop.RunFrames(int.Parse(arg));
                 break;
             case "tap":
-                Tap(arg);
-                break;
+                return Tap(arg);
             case "press":
                 int cut = arg.LastIndexOf(' ');
                 GameObject pressed = GameObject.Find(arg.Substring(0, cut));
@@ -94,9 +93,16 @@ public static class Host
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    private static void Tap(string path)
+    /// <summary>An object whose collider is off takes no tap, as NGUI's camera finds no collider to hit.</summary>
+    private static string Tap(string path)
     {
         GameObject target = GameObject.Find(path);
+        Collider collider = target != null ? target.GetComponent<Collider>() : null;
+        if (collider != null && !collider.enabled)
+        {
+            PlayerLoop.Step();
+            return "collider off at " + path + "\n";
+        }
         if (target != null)
         {
             UICamera.hoveredObject = target;
@@ -107,6 +113,7 @@ public static class Host
             GUI.Press(path);
         }
         PlayerLoop.Step();
+        return "";
     }
 
     /// <summary>The scene's name, each active UILabel's text and UISprite's sprite by hierarchy, and what OnGUI drew.</summary>

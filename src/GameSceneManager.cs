@@ -772,23 +772,12 @@ public class GameSceneManager : BaseSceneManager
     /// </summary>
     public void EliminateTheLastOne()
     {
-        // Rank order makes index remainCharacterCount - 1 the last racer still in the race. When
-        // that racer is a wingman, the name passed to the event is taken from the very end of
-        // rankList, which is not necessarily the same entry.
+        // Rank order makes index remainCharacterCount - 1 the last racer still in the race.
         if (rankList[remainCharacterCount - 1] is WingmanAIController && OnEliminateEvent != null)
         {
-            OnEliminateEvent(rankList[rankList.Count - 1].characterName);
+            OnEliminateEvent(rankList[remainCharacterCount - 1].characterName);
         }
-        // A player who is last is finished rather than eliminated, so the normal finish-and-reward
-        // path still runs.
-        if (rankList[remainCharacterCount - 1] is PlayerController)
-        {
-            rankList[remainCharacterCount - 1].OnFinish();
-        }
-        else
-        {
-            rankList[remainCharacterCount - 1].OnEliminate();
-        }
+        rankList[remainCharacterCount - 1].OnEliminate();
         remainCharacterCount--;
         // When only one racer is left and it is the player, the player wins by finishing.
         if (remainCharacterCount == 1 && rankList[0] is PlayerController)

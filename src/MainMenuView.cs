@@ -335,13 +335,13 @@ public class MainMenuView : BaseView
                             return true;
                     }
                     break;
-                case "Acrobats master":
+                case "Acrobats Master":
                     if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.passRingNumber, rp))
                     {
                             return true;
                     }
                     break;
-                case "Extreme fanatics":
+                case "Extreme Fanatics":
                     if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.scoreInPickUpCollection, rp))
                     {
 	                        return true;
@@ -369,7 +369,7 @@ public class MainMenuView : BaseView
 	                    
 	                }
 	                break;
-	            case "Smoke line Collectors":
+	            case "Smoke Line Collectors":
 	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.handTrails.Count, rp))
 	                {
 	                        return true;
@@ -383,7 +383,7 @@ public class MainMenuView : BaseView
 	                    
 	                }
 	                break;
-	            case "Gold tycoon":
+	            case "Gold Tycoon":
 	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.Coins, rp))
 	                {
 	                        return true;

@@ -27,6 +27,7 @@ public class TestTest : MonoBehaviour {
 
         if (isFakeLoadingHided && !isDailyBonusShowed && Platform.GetBonusCount() >= 0)
         {
+            isDailyBonusShowed = true;
             dialogDailyBonus = UIWindowBase.ShowStatic("DoodleHelper/dialogDailyBonus") as DialogDailyBonus;
             dialogDailyBonus.SetOnDestroyAction(() =>
             {

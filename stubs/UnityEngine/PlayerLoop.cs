@@ -44,6 +44,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
             {
                 go.destroyed = true;
+                go.components.ForEach(c => c.destroyed = true);
             }
             objects.Clear();
             coroutines.Clear();
@@ -467,17 +468,12 @@ namespace UnityEngine
             }
             Application.loadedLevelName = name;
             Application.loadedLevel = buildList.IndexOf(name);
-            foreach (GameObject go in created)
+            Component[] sceneComponents = created.SelectMany(go => go.transform.Subtree()).SelectMany(t => t.gameObject.components).ToArray();
+            foreach (Component c in sceneComponents)
             {
-                foreach (Transform t in go.transform.Subtree())
+                if (c.gameObject.activeInHierarchy && !(c is MonoBehaviour mb && mb.awoken))
                 {
-                    if (t.gameObject.activeInHierarchy)
-                    {
-                        foreach (Component c in t.gameObject.components.ToArray())
-                        {
-                            Awaken(c);
-                        }
-                    }
+                    Awaken(c);
                 }
             }
             SendToAll("OnLevelWasLoaded", Application.loadedLevel);
