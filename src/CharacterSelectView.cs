@@ -1362,7 +1362,7 @@ public class CharacterSelectView : BaseView
 
 	private void ShowCoinHint(int lackOfMoney)
 	{
-		string text = "Not enough diamonds!";
+		string text = Consts.CoinHintTitle;
 		int num = 5;
 		// Coin packs occupy Platform indices 0..5. The first pack that covers the shortfall is
 		// offered, falling back to pack 5. For example, missing 150 picks the first pack with at

@@ -153,8 +153,7 @@ public class OptionMenuView : BaseView
 		
 		bool isON =MSingleton<PlayerData>.Instance.isSoundON;
 		MSingleton<PlayerData>.Instance.isSoundON = !isON;
-		// Receives the previous value isON, not the new one.
-		AudioManager.Instance.UpdateSoundStatus(isON);
+		AudioManager.Instance.UpdateSoundStatus(!isON);
 		MSingleton<PlayerData>.Instance.Save();
 
 		Transform check =  go.transform.Find("check");

@@ -2,75 +2,100 @@ using UnityEngine;
 
 /// <summary>
 /// Flight model of the player and the wingmen. Move turns the inputs into forces and torques on the
-/// Rigidbody: thrust from throttle and MaxEnginePower along the body, lift from the forward speed,
-/// drag that grows with speed and with the air brakes, and pitch, yaw and roll torques.
+/// Rigidbody: the body is turned towards the pitch the pitch input asks for, at the turn rate the yaw
+/// input asks for and to the bank the roll input asks for; the air turns the velocity towards the
+/// nose; thrust comes from throttle and MaxEnginePower along the body, lift from the forward speed,
+/// and drag grows with speed and with the air brakes.
 /// </summary>
 public class WingsuitController : MonoBehaviour
 {
 	/// <summary>
 	/// Lift per squared unit of forward speed; the wingmen set it to 0 and hold height by pitch alone.
 	/// </summary>
-	public float m_Lift = 0.002f;
+	public float m_Lift = 0.004f;
 
-	public float m_PitchEffect = 1f;
+	/// <summary>
+	/// Nose-down pitch, in radians, that the body holds with no pitch input.
+	/// </summary>
+	public float m_GlidePitch = 0.2f;
 
-	public float m_RollEffect = 1f;
+	/// <summary>
+	/// Radians of pitch that full pitch input raises (positive input) or lowers the nose by.
+	/// </summary>
+	public float m_PitchEffect = 0.15f;
 
-	public float m_AerodynamicEffect = 0.02f;
+	/// <summary>
+	/// Bank, as the sine of its angle, per unit of roll input; the wingmen give their heading error in
+	/// degrees.
+	/// </summary>
+	public float m_RollEffect = 0.005f;
+
+	/// <summary>
+	/// Share of the velocity turned towards the nose per second and per unit of speed.
+	/// </summary>
+	public float m_AerodynamicEffect = 0.05f;
 
 	public float m_AirBrakesEffect = 3f;
 
-	public float m_DragIncreaseFactor = 0.001f;
+	public float m_DragIncreaseFactor = 0.0004f;
+
+	/// <summary>
+	/// Turn rate, in radians per second, per radian between the body's pitch or bank and the wanted one.
+	/// </summary>
+	public float m_Stability = 2f;
+
+	/// <summary>
+	/// Torque per radian per second of turn rate still missing.
+	/// </summary>
+	public float m_Torque = 20f;
 
 	private float m_YawEffect;
-
-	private float m_OriginalDrag;
 
 	public float MaxEnginePower { get; set; }
 
 	/// <summary>
-	/// Nose angle above the horizon, in radians; positive when the nose points down, as the
-	/// wingmen compare it with the angle to their waypoint.
+	/// Nose angle below the horizon, in radians; positive when the nose points down, as the wingmen
+	/// compare it with the angle to their waypoint.
 	/// </summary>
 	public float PitchAngle { get; private set; }
-
-	public float ForwardSpeed { get; private set; }
 
 	public void Init(float maxNormalPower, float yawEffect)
 	{
 		MaxEnginePower = maxNormalPower;
 		m_YawEffect = yawEffect;
-		m_OriginalDrag = 0f;
 	}
 
+	/// <summary>
+	/// Positive pitch raises the nose, positive yaw and roll turn and bank to the right. Yaw asks for
+	/// yawEffect radians per second per unit of forward speed, so a faster flight turns faster.
+	/// </summary>
 	public void Move(float roll, float pitch, float yaw, float throttle, bool airBrakes)
 	{
+		Rigidbody body = rigidbody;
 		Vector3 forward = transform.forward;
 		Vector3 flat = new Vector3(forward.x, 0f, forward.z);
-		PitchAngle = flat.magnitude > 0f ? Mathf.Atan2(-forward.y, flat.magnitude) : 0f;
-		ForwardSpeed = Mathf.Clamp(Vector3.Dot(rigidbody.velocity, forward), 0f, float.MaxValue);
+		PitchAngle = Mathf.Atan2(-forward.y, flat.magnitude);
+		float speed = body.velocity.magnitude;
+		float forwardSpeed = Mathf.Clamp(Vector3.Dot(body.velocity, forward), 0f, float.MaxValue);
 
-		// Drag grows with speed; the air brakes multiply it.
-		float drag = m_OriginalDrag + rigidbody.velocity.magnitude * m_DragIncreaseFactor;
-		rigidbody.drag = airBrakes ? drag * m_AirBrakesEffect : drag;
+		body.drag = speed * m_DragIncreaseFactor * (airBrakes ? m_AirBrakesEffect : 1f);
 
-		// The suit turns part of the velocity towards where the body points.
-		if (rigidbody.velocity.magnitude > 0f)
+		if (speed > 0f)
 		{
-			Vector3 aligned = Vector3.Lerp(rigidbody.velocity, forward * rigidbody.velocity.magnitude, ForwardSpeed * m_AerodynamicEffect * Time.deltaTime);
-			rigidbody.velocity = aligned;
+			// The suit turns the velocity towards where the body points.
+			body.velocity = Vector3.Lerp(body.velocity, forward * speed, speed * m_AerodynamicEffect * Time.deltaTime);
+			// Lift acts across the direction of travel, towards the body's up.
+			Vector3 travel = body.velocity.normalized;
+			Vector3 liftDirection = transform.up - travel * Vector3.Dot(transform.up, travel);
+			body.AddForce(liftDirection.normalized * forwardSpeed * forwardSpeed * m_Lift);
 		}
+		body.AddForce(forward * throttle * MaxEnginePower);
 
-		rigidbody.AddForce(forward * throttle * MaxEnginePower);
-
-		// Lift acts across the direction of travel, towards the body's up.
-		Vector3 liftDirection = rigidbody.velocity.magnitude > 0f ? transform.up - rigidbody.velocity.normalized * Vector3.Dot(transform.up, rigidbody.velocity.normalized) : transform.up;
-		rigidbody.AddForce(liftDirection.normalized * ForwardSpeed * ForwardSpeed * m_Lift);
-
-		// Pitch turns about the body's right axis, yaw about the world's up, roll about forward.
-		Vector3 torque = transform.right * -pitch * m_PitchEffect;
-		torque = torque + Vector3.up * yaw * m_YawEffect * ForwardSpeed;
-		torque = torque + forward * -roll * m_RollEffect;
-		rigidbody.AddTorque(torque);
+		// The wanted turn: pitch about the body's right axis, yaw about the world's up, bank about the
+		// nose; the torque makes up what the body lacks of it.
+		float pitchRate = (m_GlidePitch - pitch * m_PitchEffect - PitchAngle) * m_Stability;
+		float bankRate = -(roll * m_RollEffect + transform.right.y) * m_Stability;
+		Vector3 wanted = transform.right * pitchRate + Vector3.up * yaw * m_YawEffect * forwardSpeed + forward * bankRate;
+		body.AddTorque((wanted - body.angularVelocity) * m_Torque);
 	}
 }

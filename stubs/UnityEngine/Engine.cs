@@ -15,7 +15,7 @@ namespace UnityEngine
         private static float fixedStep = 0.02f;
         internal const float frameSeconds = 1f / 60f;
 
-        public static float deltaTime { get; private set; }
+        public static float deltaTime { get; internal set; }
         internal static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }

@@ -93,12 +93,16 @@ namespace UnityEngine
             Time.Advance();
             RunStarts();
             fixedAccumulator += Time.deltaTime;
+            float frameDelta = Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
+                // Inside FixedUpdate and the physics messages deltaTime is the fixed step, as in the engine.
+                Time.deltaTime = Time.fixedDeltaTime;
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
+            Time.deltaTime = frameDelta;
             RunStarts();
             Broadcast("Update");
             foreach (Animation animation in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Animation>().ToArray())

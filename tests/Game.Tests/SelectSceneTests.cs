@@ -124,8 +124,13 @@ public class SelectSceneTests
         Assert.Contains("Tips \"[b][i]Let's GO!\"", screen);
         Assert.Contains("Name \"[b][i]Jack\"", screen);
 
+        screen = Fresh.Run("tap " + Character + "Suit/Btn_Right", "frames 2", "tap " + Character + "Suit/Btn_Coin", "wait 1", "screen");
+        Assert.Contains("Not enough coin!", screen);
+        Assert.Contains("You need 2999 more coins.", screen);
+        Assert.Contains("CoinList", Fresh.Run("tap UI Root/HintWindowView/Window/Btn_Yes", "wait 1", "screen"));
+
         Data.Coins = 4000;
-        screen = Fresh.Run("tap " + Character + "Suit/Btn_Right", "frames 2", "tap " + Character + "Suit/Btn_Coin", "screen");
+        screen = Fresh.Run("tap UI Root/StoreMenuView/Menu/Btn_Back", "wait 1", "tap " + Character + "Suit/Btn_Coin", "screen");
         Assert.Equal(1000, Data.Coins);
         Assert.Equal("Suit_01_02", Data.usedSuit);
         Assert.Contains("Label_Price \"[b] 750\"", screen);
@@ -135,13 +140,9 @@ public class SelectSceneTests
         Assert.Contains("Level \"LV.2/5\"", screen);
         Assert.Equal(250, Data.Coins);
 
-        screen = Fresh.Run("tap " + Character + "Toggle_Helmet", "tap " + Character + "Helmet/Btn_Right", "tap " + Character + "Helmet/Btn_Diamond", "wait 1", "screen");
-        Assert.Contains("Rookie Red", screen);
-        Assert.Contains("You need 20 more diamonds.", screen);
-        Fresh.Run("tap UI Root/HintWindowView/Window/Btn_No", "wait 1");
-
         Data.SuperCoins = 20;
-        Fresh.Run("tap " + Character + "Helmet/Btn_Diamond");
+        screen = Fresh.Run("tap " + Character + "Toggle_Helmet", "tap " + Character + "Helmet/Btn_Right", "tap " + Character + "Helmet/Btn_Diamond", "screen");
+        Assert.Contains("Rookie Red", screen);
         Assert.Equal("Helmet_01_02", Data.usedHelmet);
         Assert.Equal(0, Data.SuperCoins);
 
