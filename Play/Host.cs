@@ -65,6 +65,7 @@ public static class Host
                 {
                     string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     Joystick.HostMove(Number(xy[0]), Number(xy[1]));
+                    Input.Tap(Vector2.zero);
                 }
                 PlayerLoop.Step();
                 break;
@@ -112,6 +113,7 @@ public static class Host
         {
             GUI.Press(path);
         }
+        Input.Tap(Vector2.zero);
         PlayerLoop.Step();
         return "";
     }

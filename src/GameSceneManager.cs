@@ -777,7 +777,16 @@ public class GameSceneManager : BaseSceneManager
         {
             OnEliminateEvent(rankList[remainCharacterCount - 1].characterName);
         }
-        rankList[remainCharacterCount - 1].OnEliminate();
+        // A player who is last is finished rather than eliminated, so the normal finish-and-reward
+        // path still runs.
+        if (rankList[remainCharacterCount - 1] is PlayerController)
+        {
+            rankList[remainCharacterCount - 1].OnFinish();
+        }
+        else
+        {
+            rankList[remainCharacterCount - 1].OnEliminate();
+        }
         remainCharacterCount--;
         // When only one racer is left and it is the player, the player wins by finishing.
         if (remainCharacterCount == 1 && rankList[0] is PlayerController)

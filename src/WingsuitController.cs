@@ -12,7 +12,7 @@ public class WingsuitController : MonoBehaviour
 	/// <summary>
 	/// Lift per squared unit of forward speed; the wingmen set it to 0 and hold height by pitch alone.
 	/// </summary>
-	public float m_Lift = 0.004f;
+	public float m_Lift = 0.002f;
 
 	/// <summary>
 	/// Nose-down pitch, in radians, that the body holds with no pitch input.
@@ -22,7 +22,7 @@ public class WingsuitController : MonoBehaviour
 	/// <summary>
 	/// Radians of pitch that full pitch input raises (positive input) or lowers the nose by.
 	/// </summary>
-	public float m_PitchEffect = 0.15f;
+	public float m_PitchEffect = 0.1f;
 
 	/// <summary>
 	/// Bank, as the sine of its angle, per unit of roll input; the wingmen give their heading error in
@@ -33,11 +33,11 @@ public class WingsuitController : MonoBehaviour
 	/// <summary>
 	/// Share of the velocity turned towards the nose per second and per unit of speed.
 	/// </summary>
-	public float m_AerodynamicEffect = 0.05f;
+	public float m_AerodynamicEffect = 0.08f;
 
 	public float m_AirBrakesEffect = 3f;
 
-	public float m_DragIncreaseFactor = 0.0004f;
+	public float m_DragIncreaseFactor = 0.0005f;
 
 	/// <summary>
 	/// Turn rate, in radians per second, per radian between the body's pitch or bank and the wanted one.

@@ -240,6 +240,11 @@ namespace UnityEngine
                     continue;
                 }
                 Bounds b = c.bounds;
+                // As in the engine, a collider the ray starts inside of is not hit.
+                if (b.Contains(origin))
+                {
+                    continue;
+                }
                 float near = 0f, far = maxDistance;
                 bool miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)

@@ -1,0 +1,201 @@
+using QuavaVan;
+using UnityEngine;
+using Xunit;
+
+public class FlightTests
+{
+    /// <summary>From the main menu into the level as the character select's GO does; returns once the scene is loaded.</summary>
+    private static GameSceneManager Enter(string level, params string[] guidesDone)
+    {
+        foreach (string guide in guidesDone)
+        {
+            PlayerPrefs.SetInt(guide, 1);
+        }
+        PlayerData.Instance.usedLevel = level;
+        PlayerData.Instance.usedTerrain = level.Split('_')[0];
+        MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)System.Enum.Parse(typeof(SceneEnum), "Game_" + level.Split('_')[0]));
+        Fresh.Run("wait 2");
+        return GameObject.Find("GameSceneManager").GetComponent<GameSceneManager>();
+    }
+
+    private static GameSceneManager Fly(string level)
+    {
+        Fresh.ToMainMenu();
+        GameSceneManager gsm = Enter(level, "isFirstLevelBeginnerGuidComplete", "isEliminateBeginnerGuideComplete",
+            "isScoreCollectionBeginnerGuideComplete", "isLimitedTimeBeginnerGuideComplete");
+        Fresh.Run("wait 9");
+        Assert.IsType<GameHUDContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
+        return gsm;
+    }
+
+    [Fact]
+    public void TheLevelIsLaidOutAndThePlayerBuiltWithTheEquippedSuit()
+    {
+        Fresh.ToMainMenu();
+        PlayerData.Instance.suitsDictionary["Suit_02_01"] = 0;
+        PlayerData.Instance.usedSuit = "Suit_02_01";
+        PlayerData.Instance.Save();
+        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+        Level level = gsm.curLevel;
+
+        Assert.Equal("Game_GreenMountain", Application.loadedLevelName);
+        Assert.Equal("GreenMountain_Level_01", level.levelName);
+        Transform rings = GameObject.Find("AccelerateRingHolder").transform;
+        Assert.Equal(4, rings.childCount);
+        Assert.Equal(level.accelerateRingSpawnPoints[1].position, rings.GetChild(1).position);
+        Assert.Equal(new[] { "Bruno", "Carla" }, gsm.wingmanAIs.ConvertAll(w => w.characterName).ToArray());
+        Assert.Equal(3, gsm.remainCharacterCount);
+        Assert.NotNull(GameObject.Find("LevelRoute(Clone)"));
+        GameObject end = GameObject.Find("End(Clone)");
+        Assert.Equal(level.endPoint.position, end.transform.position);
+        Assert.Equal(new Vector3(200, 200, 40), end.GetComponent<BoxCollider>().size);
+        Assert.Equal(level.checkPoints.Count, gsm.checkpointsArray.Length);
+        Assert.Equal(level.checkPoints[3].position, gsm.checkpointsArray[3].position);
+
+        Assert.Equal("Leo", gsm.player.characterName);
+        Transform model = gsm.player.transform.GetChild(0);
+        Assert.Equal("Helmet(Clone)", model.Find("Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Neck/Bip001 Head/HelmetHolder").GetChild(0).name);
+        Assert.Equal("HandTrail(Clone)", gsm.playerLeftFootTrail.name);
+        Assert.False(gsm.playerLeftFootTrail.activeInHierarchy);
+        Assert.True(GameObject.Find("GameSceneManager/LevelEnv/Train").activeInHierarchy);
+        Assert.Equal(1, PlayerData.Instance.levelFirstPlayDictionary["GreenMountain_Level_01"]);
+    }
+
+    [Fact]
+    public void TheCountdownFliesInJumpsAndHandsOverToTheHud()
+    {
+        Fresh.ToMainMenu();
+        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+        string screen = Fresh.Run("screen");
+
+        Assert.IsType<CountDownContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
+        Assert.Contains("gui: <>", screen);
+        Assert.NotNull(GameObject.Find("Helicopter(Clone)"));
+        Assert.True(gsm.openingPlayer.activeInHierarchy);
+        Vector3 camera = Camera.main.transform.position;
+
+        screen = Fresh.Run("wait 9", "screen");
+        Assert.NotEqual(camera, Camera.main.transform.position);
+        Assert.IsType<GameHUDContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
+        Assert.False(gsm.openingPlayer);
+        Assert.True(gsm.player.transform.GetChild(0).GetComponent<RoleAnim_GameController>().Is_FlyingSM_Active());
+        Assert.Contains("Drag the joystick", screen);
+        Assert.Contains("Rank [hud_rank]\n        Value \"[00fffa][i][b]1/3\"", screen);
+        Assert.Equal(0f, Time.timeScale);
+
+        screen = Fresh.Run("wait 1", "joystick 0 -1", "wait 2", "screen");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("Drag the joystick", screen);
+        Assert.Matches("Timer \"\\[b\\]\\[i\\]00:0[23]\"", screen);
+        Assert.Matches("Speed \\[hud_speed\\]\n.*\n        Value \"\\[b\\]\\[i\\]1[0-9][0-9]\"", screen);
+        Assert.Contains("Height [hud_height]\n        Value \"[00fffa][i]5", screen);
+    }
+
+    [Fact]
+    public void TheJoystickDivesAndSteersThroughCheckpointsAndRingsWithTheCameraBehind()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        PlayerController player = gsm.player;
+        CameraEffectCtrl effects = Camera.main.GetComponent<CameraEffectCtrl>();
+        Assert.Equal("Green_Spark(Clone)", effects.spark.name);
+
+        Fresh.Run("joystick 0 -1", "wait 3", "joystick release", "wait 8");
+        Assert.True(player.speedUpTimes >= 1);
+        Assert.NotNull(effects.speedLine);
+        Assert.True(player._currentCheckpointIndex >= 1);
+        Vector3 behind = player.transform.InverseTransformPoint(Camera.main.transform.position);
+        Assert.InRange(behind.z, -6f, -2f);
+
+        float speed = player.Speed;
+        int boosts = player.speedUpTimes;
+        Fresh.Run("joystick 1 0", "wait 2", "joystick release", "tap PlayerAgent(Clone)", "wait 1");
+        Assert.InRange(player.transform.eulerAngles.y, 10f, 40f);
+        Assert.True(player.transform.position.x > 10f);
+        Assert.Equal(boosts + 1, player.speedUpTimes);
+        Assert.True(player.Speed > speed);
+    }
+
+    [Fact]
+    public void WingmenFollowTheirWaypointsAndAreRankedWithThePlayer()
+    {
+        GameSceneManager gsm = Fly("SnowMountain_Level_01");
+        Assert.Contains("Value \"[00fffa][i][b]1/4\"", Fresh.Run("wait 5", "screen"));
+        BaseController last = gsm.rankList[3];
+
+        string screen = Fresh.Run("wait 6", "screen");
+        Assert.True(last.isEliminated);
+        Assert.Contains("Value \"[00fffa][i][b]1/3\"", screen);
+        Assert.Contains(last.characterName + " has been eliminated!", screen);
+        Fresh.Run("wait 9");
+        foreach (WingmanAIController wingman in gsm.wingmanAIs.FindAll(w => !w.isEliminated))
+        {
+            Assert.InRange(wingman.transform.position.z, 400f, 700f);
+            Assert.InRange(wingman.transform.position.x, -20f, 20f);
+            Assert.Equal(1, wingman._currentCheckpointIndex);
+        }
+    }
+
+    [Fact]
+    public void WithoutInputThePlayerGlidesIntoTheEndWithinAMinuteAndTheWingmenFinishTheirRoute()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        Fresh.Run("wait 30");
+        Assert.False(gsm.player.finished);
+
+        Fresh.Run("wait 15");
+        Assert.True(gsm.player.ReachDestination);
+        Assert.InRange(gsm.player.timeCost, 30f, 60f);
+        Assert.Equal(4, gsm.player._currentCheckpointIndex);
+        Fresh.Run("wait 15");
+        foreach (WingmanAIController wingman in gsm.wingmanAIs)
+        {
+            Assert.False(wingman.gameObject.activeInHierarchy);
+            Assert.True(wingman.transform.position.z > 1450f);
+        }
+    }
+
+    [Fact]
+    public void TimeRingsAddTimeOnATimeLimitedLevel()
+    {
+        GameSceneManager gsm = Fly("Volcano_Level_01");
+        Assert.Equal(35f, gsm.curLevel.limitedDuration);
+        string screen = Fresh.Run("joystick 0 -1", "wait 3", "joystick release", "wait 6", "screen");
+        Assert.Contains("PickUpScore \"+3s\"", screen);
+        Assert.InRange(gsm.player.Timer - (35f - gsm.player.assistantTimer), 2.9f, 9.1f);
+    }
+
+    [Fact]
+    public void ScoreRingsAddScoreOnAPickUpLevel()
+    {
+        Fly("GreenMountain_Level_02");
+        string screen = Fresh.Run("joystick 0 -1", "wait 3", "joystick release", "wait 6", "screen");
+        Assert.Contains("PickUpScore \"[00b5fd][b][i]+100\"", screen);
+        Assert.Matches("TotalScore \"\\[00fffa\\]\\[i\\]\\[b\\][1-9]00\"", screen);
+    }
+
+    [Fact]
+    public void TiltSteersWhenTheInputTypeIsAccelerometer()
+    {
+        Fresh.ToMainMenu();
+        PlayerData.Instance.inputType = "Accelerometer";
+        GameSceneManager gsm = Enter("GreenMountain_Level_01", "isFirstLevelBeginnerGuidComplete");
+        string screen = Fresh.Run("wait 9", "screen");
+        Assert.DoesNotContain("Joystick", screen);
+
+        Fresh.Run("tilt -0.6 -0.5 0", "wait 3");
+        Assert.InRange(gsm.player.transform.eulerAngles.y, 10f, 60f);
+        Fresh.Run("tilt -0.8 0 0", "wait 2");
+        Assert.True(gsm.player.VerticalInput > 0.9f);
+    }
+
+    [Fact]
+    public void TheOptimizedBuildHidesTheSceneryAndUsesTheLightTrails()
+    {
+        Fresh.ToMainMenu();
+        PlayerData.Instance.optimize = true;
+        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+
+        Assert.False(gsm.levelEnv.activeInHierarchy);
+        Assert.Equal("HandTrail_Foot(Clone)", gsm.playerRightFootTrail.name);
+    }
+}

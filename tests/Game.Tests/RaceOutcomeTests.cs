@@ -1,0 +1,167 @@
+using QuavaVan;
+using UnityEngine;
+using Xunit;
+
+public class RaceOutcomeTests
+{
+    private const string Guide = "isFirstLevelBeginnerGuidComplete";
+
+    /// <summary>From the main menu into the level, as the select scene's GO does, until the HUD runs.</summary>
+    private static GameSceneManager Fly(string level, params string[] guidesDone)
+    {
+        Fresh.ToMainMenu();
+        foreach (string guide in guidesDone)
+        {
+            PlayerPrefs.SetInt(guide, 1);
+        }
+        string terrain = level.Split('_')[0];
+        PlayerData.Instance.AddLevel(level, 0);
+        PlayerData.Instance.usedLevel = level;
+        PlayerData.Instance.usedTerrain = terrain;
+        MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)System.Enum.Parse(typeof(SceneEnum), "Game_" + terrain));
+        for (int i = 0; i < 40 && !(MSingleton<ContextManager>.Instance.PeekOrNull() is GameHUDContext); i++)
+        {
+            Fresh.Run("wait 0.5");
+        }
+        Fresh.Run("frames 2");
+        return GameObject.Find("GameSceneManager").GetComponent<GameSceneManager>();
+    }
+
+    [Fact]
+    public void ReachingTheEndPaysTheRewardOnceAndOffersTheNextLevel()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        int coins = PlayerData.Instance.Coins;
+        gsm.player.transform.position = gsm.curLevel.endPoint.position;
+        string screen = Fresh.Run("wait 5", "screen");
+
+        Assert.Contains("RatingMenuView", screen);
+        screen = Fresh.Run("tap UI Root/RatingMenuView/Window/Btn_No", "wait 1", "screen");
+        Assert.Contains("Title [YouWin]", screen);
+        Assert.Contains("MISSION COMPLETE!", screen);
+        Assert.Contains("Star2 [Star_big_color]", screen);
+        Assert.Equal(3, PlayerData.Instance.levelsDictionary["GreenMountain_Level_01"]);
+        Assert.Equal(2, PlayerData.Instance.starsNumber);
+        Assert.Equal(coins + gsm.rewardCoin, PlayerData.Instance.Coins);
+        Assert.Equal(gsm.curLevel.firstPassAward, gsm.rewardSuperCoin);
+        Assert.Equal("GreenMountain_Level_02", PlayerData.Instance.usedLevel);
+
+        screen = Fresh.Run("wait 2", "tap UI Root/FinishMenuView/Buttons/Btn_Next", "wait 1", "screen");
+        Assert.DoesNotContain("FinishMenuView", screen);
+        Assert.Equal("GreenMountain_Level_02", gsm.curLevel.levelName);
+        Assert.Equal(coins + gsm.rewardCoin, PlayerData.Instance.Coins);
+        Assert.Equal(2, PlayerData.Instance.starsNumber);
+    }
+
+    [Fact]
+    public void HittingTheGroundOpensTheFailMenuAndRetryRestarts()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        gsm.player.transform.position = new Vector3(0, 1, 500);
+        string screen = Fresh.Run("wait 1", "screen");
+        Assert.True(gsm.player.death);
+        Assert.DoesNotContain("FailMenuView", screen);
+
+        screen = Fresh.Run("wait 2.5", "tap UI Root/SpecialSellView/Gift/Btn_Close", "wait 1", "screen");
+        Assert.Contains("You Crashed!", screen);
+        Assert.DoesNotContain("SpecialSellView", screen);
+        Assert.Contains("Btn_Setting", screen);
+        screen = Fresh.Run("tap UI Root/FailMenuView/Window/Btn_Retry", "wait 1", "screen");
+        Assert.DoesNotContain("FailMenuView", screen);
+        Assert.False(gsm.player.death);
+    }
+
+    [Fact]
+    public void EliminationRemovesTheLastRacerEveryPeriodAndTheHudNamesIt()
+    {
+        GameSceneManager gsm = Fly("Volcano_Level_02", Guide);
+        Assert.Contains("type_eliminate", Fresh.Run("screen"));
+        Assert.Equal(0f, Time.timeScale);
+        string last = gsm.rankList[3].characterName;
+
+        string screen = Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "wait 8.5", "screen");
+        Assert.Contains(last + " has been eliminated!", screen);
+        Assert.Equal(3, gsm.remainCharacterCount);
+        last = gsm.rankList[2].characterName;
+        Assert.Contains(last + " has been eliminated!", Fresh.Run("wait 8", "screen"));
+
+        gsm.player.transform.position = gsm.curLevel.endPoint.position;
+        screen = Fresh.Run("wait 6", "screen");
+        Assert.Contains("Icon_knockout", screen);
+        Assert.Contains("MISSION COMPLETE!", screen);
+        Assert.Contains("Eliminated", screen);
+    }
+
+    [Fact]
+    public void APlayerInLastPlaceIsOutWithTheLosingResult()
+    {
+        GameSceneManager gsm = Fly("Volcano_Level_02", Guide, "isEliminateBeginnerGuideComplete");
+        gsm.player.transform.position = new Vector3(0, 600, -2000);
+        string screen = Fresh.Run("wait 12", "screen");
+
+        Assert.True(gsm.player.finished);
+        Assert.Equal(3, gsm.remainCharacterCount);
+        Assert.Contains("MISSION FAILED!", screen);
+        Assert.Equal(0, PlayerData.Instance.levelsDictionary["Volcano_Level_02"]);
+    }
+
+    [Fact]
+    public void TimeRunsOutAndFinishesTheRaceWithoutTheFinishStar()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_03", Guide, "isLimitedTimeBeginnerGuideComplete");
+        Assert.Contains("00:40", Fresh.Run("screen"));
+        gsm.player.transform.position = new Vector3(1500, 600, 0);
+        string screen = Fresh.Run("wait 20", "screen");
+        Assert.Contains("00:20", screen);
+
+        screen = Fresh.Run("wait 25", "screen");
+        Assert.True(gsm.player.finished);
+        Assert.False(gsm.player.ReachDestination);
+        Assert.Contains("MISSION FAILED!", screen);
+        Assert.Equal(0, PlayerData.Instance.levelsDictionary["GreenMountain_Level_03"]);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndResumeSettingsAndMainMenuWork()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        string screen = Fresh.Run("tap UI Root/GameHUDView/Window/Btn_Pause", "wait 1", "screen");
+        Assert.Contains("PAUSED", screen);
+        Assert.Equal(0f, Time.timeScale);
+        float timer = gsm.player.Timer;
+
+        screen = Fresh.Run("tap UI Root/PauseMenuView/Window/Btn_Setting", "wait 1", "screen");
+        Assert.Contains("OPTIONS", screen);
+        screen = Fresh.Run("key Escape", "wait 1", "screen");
+        Assert.DoesNotContain("OPTIONS", screen);
+        Assert.Equal(timer, gsm.player.Timer);
+
+        Fresh.Run("tap UI Root/PauseMenuView/Window/Btn_Resume", "wait 1");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(gsm.player.Timer > timer);
+
+        Assert.Contains("PAUSED", Fresh.Run("key Escape", "wait 1", "screen"));
+        Fresh.Run("tap UI Root/PauseMenuView/Window/Btn_MainMenu", "wait 6");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("StartScene", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void FirstRunGuidesFreezeTimeUntilTheJoystickAndATouch()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        string screen = Fresh.Run("screen");
+        Assert.Contains("Drag the joystick", screen);
+        Assert.Equal(0f, Time.timeScale);
+
+        Fresh.Run("wait 1.5", "joystick 0 -0.5");
+        Assert.Equal(1f, Time.timeScale);
+        screen = Fresh.Run("joystick release", "wait 3.5", "screen");
+        Assert.Contains("type_accelerate", screen);
+        Assert.Equal(0f, Time.timeScale);
+
+        screen = Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "wait 2.5", "screen");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Contains("Fly along the cue line.", screen);
+    }
+}
