@@ -16,6 +16,7 @@ public class RaceOutcomeTests
         }
         string terrain = level.Split('_')[0];
         PlayerData.Instance.AddLevel(level, 0);
+        PlayerData.Instance.AddTerrain(terrain, 0);
         PlayerData.Instance.usedLevel = level;
         PlayerData.Instance.usedTerrain = terrain;
         MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)System.Enum.Parse(typeof(SceneEnum), "Game_" + terrain));
@@ -72,6 +73,34 @@ public class RaceOutcomeTests
     }
 
     [Fact]
+    public void ScoreLevelCountsRingsAndLowFlightUnlocksTheNextTerrainAndOffersASuitToBuy()
+    {
+        GameSceneManager gsm = Fly("SnowMountain_Level_03", Guide, "isRatingShow", "isScoreCollectionBeginnerGuideComplete");
+        PlayerData.Instance.Coins += 5000;
+        PlayerData.Instance.starsNumber = 11;
+        gsm.player.transform.position = new Vector3(0, 562.5f, 150);
+        Assert.Contains("TotalScore \"[00fffa][i][b]100\"", Fresh.Run("frames 3", "screen"));
+        gsm.player.transform.position = new Vector3(0, 60, 600);
+        Assert.Contains("GFScoreCounter", Fresh.Run("frames 80", "screen"));
+
+        gsm.player.transform.position = gsm.curLevel.endPoint.position;
+        string screen = Fresh.Run("wait 5", "screen");
+        Assert.True(gsm.player.score > 200);
+        Assert.Contains("Time \"[b][i]Score\"", screen);
+        Assert.True(PlayerData.Instance.terrainsDictionary.ContainsKey("Volcano"));
+        Assert.Equal("Volcano_Level_01", gsm.nextLevelName);
+        Assert.Contains("You can buy this new wingsuit!!", screen);
+        Assert.True(gsm.storeCharacter.activeInHierarchy);
+
+        Fresh.Run("tap UI Root/StoreHintWindowView/Window/Btn_Yes", "wait 6", "tap UI Root/SpecialSellView/Gift/Btn_Close", "wait 1");
+        Assert.Equal("Volcano", PlayerData.Instance.usedTerrain);
+        int coins = PlayerData.Instance.Coins;
+        Fresh.Run("tap UI Root/CharacterSelectView/Panel/Suit/Btn_Right", "wait 1", "tap UI Root/CharacterSelectView/Panel/Suit/Btn_Coin", "wait 1");
+        Assert.True(PlayerData.Instance.suitsDictionary.ContainsKey("Suit_01_02"));
+        Assert.Equal(coins - 3000, PlayerData.Instance.Coins);
+    }
+
+    [Fact]
     public void EliminationRemovesTheLastRacerEveryPeriodAndTheHudNamesIt()
     {
         GameSceneManager gsm = Fly("Volcano_Level_02", Guide);
@@ -103,6 +132,10 @@ public class RaceOutcomeTests
         Assert.Equal(3, gsm.remainCharacterCount);
         Assert.Contains("MISSION FAILED!", screen);
         Assert.Equal(0, PlayerData.Instance.levelsDictionary["Volcano_Level_02"]);
+
+        screen = Fresh.Run("tap UI Root/SpecialSellView/Gift/Btn_Close", "wait 1", "tap UI Root/FinishMenuView/Buttons/Btn_Mission", "wait 6", "screen");
+        Assert.Equal("SelectScene", Application.loadedLevelName);
+        Assert.Contains("LevelSelectView", screen);
     }
 
     [Fact]
@@ -119,6 +152,9 @@ public class RaceOutcomeTests
         Assert.False(gsm.player.ReachDestination);
         Assert.Contains("MISSION FAILED!", screen);
         Assert.Equal(0, PlayerData.Instance.levelsDictionary["GreenMountain_Level_03"]);
+
+        Fresh.Run("tap UI Root/SpecialSellView/Gift/Btn_Close", "wait 1", "tap UI Root/FinishMenuView/Buttons/Btn_MainMenu", "wait 6");
+        Assert.Equal("StartScene", Application.loadedLevelName);
     }
 
     [Fact]
