@@ -467,7 +467,7 @@ namespace UnityEngine
                 foreach (string file in Directory.GetFiles(folder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
                 {
                     GameObject template = Resources.Load("Scenes/" + name + "/" + Path.GetFileNameWithoutExtension(file)) as GameObject;
-                    created.Add(Loader.Clone(template, false));
+                    created.Add(Loader.Clone(template, new Dictionary<object, object>()));
                 }
             }
             Application.loadedLevelName = name;

@@ -90,20 +90,10 @@ namespace UnityEngine
             }
         }
 
-        internal T GetComponentInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false).FirstOrDefault();
-        }
-
         public Vector3 localPosition
         {
             get { return localPos; }
             set { localPos = value; }
-        }
-
-        internal Quaternion localRotationValue
-        {
-            get { return localRot; }
         }
 
         public Quaternion localRotation
