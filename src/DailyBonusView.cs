@@ -132,6 +132,7 @@ using QuavaVan;
 				    default:
 					break;
 				}
+				MSingleton<PlayerData>.Instance.Save();
 				MSingleton<FlurryAnalysis>.Instance.DailyBonusClickEvent("day"+go.name);
 
 				go.GetComponent<BoxCollider>().enabled = false;

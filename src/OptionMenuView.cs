@@ -176,6 +176,7 @@ public class OptionMenuView : BaseView
 
 		bool isON = MSingleton<PlayerData>.Instance.isNotificationON;
 		MSingleton<PlayerData>.Instance.isNotificationON = !isON;
+		Platform.SetNotificationStatus(!isON);
 		MSingleton<PlayerData>.Instance.Save();
 
 		Transform check = go.transform.Find("check");

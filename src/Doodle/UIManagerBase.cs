@@ -84,12 +84,22 @@ namespace Doodle
                 return;
             }
             showingWindows.Remove(id);
-            if (window.windowData.showMode != UIWindowShowMode.DoNothing)
+            UIWindowShowMode showMode = data != null ? data.showMode : window.windowData.showMode;
+            if (showMode != UIWindowShowMode.DoNothing)
             {
                 WindowNavigationData navigation = new WindowNavigationData();
                 navigation.hiddenWindows.AddRange(showingWindows.Values);
                 window.NavigationData = navigation;
                 backSequence.Push(window);
+            }
+            // The mode passed in hides the others without destroying them, so going back shows
+            // them again; the window's own mode is left to InternalShow.
+            if (data != null && data.showMode == UIWindowShowMode.HideOtherWindow)
+            {
+                foreach (KeyValuePair<int, UIWindowBase> pair in showingWindows.ToList())
+                {
+                    HideWindow(pair.Key, pair.Value);
+                }
             }
             window.InternalShow(this, false, data);
             showingWindows[id] = window;

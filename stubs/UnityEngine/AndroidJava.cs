@@ -1,6 +1,7 @@
 // Stands in for the engine's Android bridge and the phone's activity and services behind it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -58,9 +59,19 @@ namespace UnityEngine
             private readonly bool fullScreenSmallReady = false;
             private bool fullScreenSmallShowing;
             private bool adsFree;
-            private bool notificationOn = true;
 
             private Activity() : base("UnityPlayerActivity") { }
+
+            /// <summary>The phone keeps its notification setting across starts, beside PlayerPrefs.</summary>
+            private static string NotificationFile
+            {
+                get { return Path.Combine(Application.persistentDataPath, "NotificationStatus.txt"); }
+            }
+
+            private static bool NotificationOn
+            {
+                get { return !File.Exists(NotificationFile) || bool.Parse(File.ReadAllText(NotificationFile)); }
+            }
 
             internal override object Answer(string methodName, object[] args)
             {
@@ -138,12 +149,12 @@ namespace UnityEngine
                     case "getAPILevel":
                         return 21;
                     case "setNotificationStatus":
-                        notificationOn = (bool)args[0];
+                        File.WriteAllText(NotificationFile, args[0].ToString());
                         return null;
                     case "isNotificationOn":
-                        return notificationOn;
+                        return NotificationOn;
                     case "setNotificationAlarm":
-                        Debug.Log("Notification alarm " + (notificationOn ? "set" : "skipped: notifications off"));
+                        Debug.Log("Notification alarm " + (NotificationOn ? "set" : "skipped: notifications off"));
                         return null;
                     default:
                         return base.Answer(methodName, args);

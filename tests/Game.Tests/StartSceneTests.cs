@@ -198,13 +198,37 @@ public class StartSceneTests
         Assert.DoesNotContain("7days_frame2", screen);
         Assert.Contains("collider off", Fresh.Run(Bonus + "2"));
 
-        // The next server day offers day 2: a helmet.
+        // The next server day offers day 2: a helmet. Each claim is kept over a restart.
         PlayerPrefs.SetString("BonusTime", (Platform.GetServerTime() - 24 * 3600).ToString());
         Fresh.Restart();
         Assert.Contains("2 [7days_frame2]", Fresh.Run("wait 6", "screen"));
+        Assert.Equal(1001, Data.Coins);
         Fresh.Run(Bonus + "2");
-        Assert.Contains(MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[1].helmetName, Data.helmets);
+        string helmet = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[1].helmetName;
+        Assert.Contains(helmet, Data.helmets);
         Assert.Equal(1, PlayerPrefs.GetInt("BonusCount", -1));
+        Fresh.Restart();
+        Fresh.Run("wait 6");
+        Assert.Contains(helmet, Data.helmets);
+    }
+
+    [Fact]
+    public void NotificationsTurnedOffSkipTheAlarmOnQuittingUntilTurnedOnAgain()
+    {
+        string[] notify = { Menu + "Btn_Setting", "wait 1", Options + "Btn_Notify", Options + "Btn_Back", "wait 1" };
+        string[] quit = { "key Escape", "wait 1", "tap UI Root/ExitMenuView/Window/Btn_Yes" };
+        Fresh.ToMainMenu();
+        Fresh.Run(notify);
+        Assert.Contains("Notification alarm skipped: notifications off", Logged(quit));
+
+        Fresh.Restart();
+        Fresh.Run("wait 6");
+        Assert.Contains("Notification alarm skipped: notifications off", Logged(quit));
+
+        Fresh.Restart();
+        Fresh.Run("wait 6");
+        Fresh.Run(notify);
+        Assert.Contains("Notification alarm set", Logged(quit));
     }
 
     [Fact]

@@ -92,6 +92,25 @@ public class TestSceneTests
     }
 
     [Fact]
+    public void AWindowOpenedWithGoNextWindowHidesTheOtherAndEscapeBringsItBack()
+    {
+        Fresh.Start("TestScene");
+        Fresh.Run("frames 1", "key R");
+        DialogDailyBonus bonus = (DialogDailyBonus)UnityEngine.Object.FindObjectOfType(typeof(DialogDailyBonus));
+        DialogRate rate = (DialogRate)UnityEngine.Object.FindObjectOfType(typeof(DialogRate));
+
+        bonus.GoNextWindow((int)GuiType.DIALOG_RATE);
+        string screen = Fresh.Run("frames 1", "screen");
+        Assert.Contains("dialogRate", screen);
+        Assert.DoesNotContain("dialogDailyBonus", screen);
+
+        rate.HandleKeyUp(KeyCode.Escape);
+        screen = Fresh.Run("frames 1", "screen");
+        Assert.Contains("dialogDailyBonus", screen);
+        Assert.DoesNotContain("dialogRate", screen);
+    }
+
+    [Fact]
     public void TestButtonsAndFpsDrawThroughTheGui()
     {
         Fresh.Start("TestScene");
