@@ -97,7 +97,7 @@ public static class Host
     /// <summary>An object whose collider is off takes no tap, as NGUI's camera finds no collider to hit.</summary>
     private static string Tap(string path)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Find(path);
         Collider collider = target != null ? target.GetComponent<Collider>() : null;
         if (collider != null && !collider.enabled)
         {
@@ -118,19 +118,62 @@ public static class Host
         return "";
     }
 
-    /// <summary>The scene's name, each active UILabel's text and UISprite's sprite by hierarchy, and what OnGUI drew.</summary>
+    /// <summary>The active object at PATH; PATH#N is the N-th (from 1) of the active same-named siblings that PATH's last name matches.</summary>
+    private static GameObject Find(string path)
+    {
+        int hash = path.LastIndexOf('#');
+        if (hash < 0)
+        {
+            return GameObject.Find(path);
+        }
+        int n = int.Parse(path.Substring(hash + 1));
+        path = path.Substring(0, hash);
+        int slash = path.LastIndexOf('/');
+        string name = path.Substring(slash + 1);
+        GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+        if (slash >= 0 && parent == null)
+        {
+            return null;
+        }
+        return (slash < 0 ? Roots() : Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).gameObject))
+            .Where(o => o.name == name && o.activeInHierarchy).ElementAtOrDefault(n - 1);
+    }
+
+    private static GameObject[] Roots()
+    {
+        return GameObject.FindObjectsOfTypeIncludingAssets(typeof(GameObject)).Cast<GameObject>()
+            .Where(o => o.transform.parent == null && o.activeInHierarchy).ToArray();
+    }
+
+    /// <summary>
+    /// The scene's name, each active UILabel's text and UISprite's sprite by hierarchy, what OnGUI drew, each
+    /// AudioSource playing, and each flying root object (a Rigidbody that is not kinematic) and the main camera.
+    /// </summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
         sb.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
-        foreach (GameObject root in GameObject.FindObjectsOfTypeIncludingAssets(typeof(GameObject)).Cast<GameObject>()
-            .Where(o => o.transform.parent == null && o.activeInHierarchy))
+        GameObject[] roots = Roots();
+        foreach (GameObject root in roots)
         {
             Print(root.transform, 0, sb);
         }
         foreach (string drawn in GUI.drawn)
         {
             sb.Append("gui: ").Append(drawn).Append('\n');
+        }
+        foreach (AudioSource source in roots.SelectMany(r => r.transform.GetComponentsInChildren<AudioSource>(false))
+            .Where(a => a.enabled && a.isPlaying && a.clip != null))
+        {
+            sb.Append("audio: ").Append(source.clip.name).Append('\n');
+        }
+        Camera camera = Camera.main;
+        foreach (GameObject flyer in roots.Where(r => r.GetComponent<Rigidbody>() != null && !r.GetComponent<Rigidbody>().isKinematic)
+            .Concat(camera != null ? new[] { camera.gameObject } : new GameObject[0]).Distinct())
+        {
+            Vector3 p = flyer.transform.position;
+            sb.Append(string.Format(CultureInfo.InvariantCulture, "world: {0} {1:0.0} {2:0.0} {3:0.0} {4:0}\n",
+                flyer.name, p.x, p.y, p.z, flyer.transform.eulerAngles.y));
         }
         return sb.ToString();
     }

@@ -51,11 +51,11 @@ public class FlurryAnalysis
     private const string Name_Tutorial_Complete = "Tutorial_Complete";
 	#endregion
 
+	public static FlurryAnalysis Instance { get { return QuavaVan.MSingleton<FlurryAnalysis>.Instance; } }
+
 	/// <summary>
 	/// The only constructor is private, so instances can be created only inside this class.
 	/// </summary>
-	public static FlurryAnalysis Instance { get { return QuavaVan.MSingleton<FlurryAnalysis>.Instance; } }
-
 	private FlurryAnalysis()
 	{
 	}

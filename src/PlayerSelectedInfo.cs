@@ -131,11 +131,11 @@ public class PlayerSelectedInfo {
 
     public bool isPlayingTutorial;
 
+    public static PlayerSelectedInfo Instance { get { return MSingleton<PlayerSelectedInfo>.Instance; } }
+
     /// <summary>
     /// Session defaults. None of these are read from or written to the save file.
     /// </summary>
-    public static PlayerSelectedInfo Instance { get { return MSingleton<PlayerSelectedInfo>.Instance; } }
-
     private PlayerSelectedInfo()
     {
         showFullScreenSmallAtMainMenu = true;

@@ -21,8 +21,6 @@ public class Joystick : MonoBehaviour
     [NonSerialized]
     private bool holding;
     [NonSerialized]
-    internal bool moveWithTouch;
-    [NonSerialized]
     private bool restKnown;
     [NonSerialized]
     private Vector3 thumbRest;
@@ -37,10 +35,10 @@ public class Joystick : MonoBehaviour
         get { return holding; }
     }
 
-    /// <summary>Whether the joystick re-centres under the finger where a touch begins (kept, no effect here).</summary>
+    /// <summary>Whether the joystick re-centres under the finger where a touch begins (no effect here).</summary>
     public bool IsMoveWithTouch
     {
-        set { moveWithTouch = value; }
+        set { }
     }
 
     /// <summary>Lets go without an event and puts the thumb back in the middle.</summary>

@@ -283,24 +283,15 @@ public class UIButton : UIButtonColor
 
 /// <summary>
 /// An on/off switch. Toggles of the same non-zero group are exclusive: turning one on turns the
-/// others of the group off. Each change runs onChange with UIToggle.current set to the toggle.
+/// others of the group off. Each change runs onChange.
 /// </summary>
 public class UIToggle : UIWidgetContainer
 {
     private static readonly List<UIToggle> enabledToggles = new List<UIToggle>();
 
-    /// <summary>The toggle whose onChange is running.</summary>
-    public static UIToggle current;
-
     public int group;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-
-    /// <summary>A widget shown (alpha 1) while on and hidden (alpha 0) while off.</summary>
-    internal UIWidget activeSprite;
-
-    /// <summary>Whether a tap on the lit toggle of a group turns it off.</summary>
-    internal bool optionCanBeNone;
 
     private bool mIsActive;
     private bool mValueSet;
@@ -324,7 +315,6 @@ public class UIToggle : UIWidgetContainer
             mValueSet = true;
             mIsActive = startsActive;
         }
-        ShowState();
     }
 
     private void OnEnable()
@@ -343,7 +333,7 @@ public class UIToggle : UIWidgetContainer
 
     private void OnClick()
     {
-        if (group != 0 && mIsActive && !optionCanBeNone)
+        if (group != 0 && mIsActive)
         {
             return;
         }
@@ -373,25 +363,7 @@ public class UIToggle : UIWidgetContainer
             }
         }
         mIsActive = state;
-        ShowState();
-        UIToggle previous = current;
-        current = this;
-        try
-        {
-            EventDelegate.Execute(onChange);
-        }
-        finally
-        {
-            current = previous;
-        }
-    }
-
-    private void ShowState()
-    {
-        if (activeSprite != null)
-        {
-            activeSprite.alpha = mIsActive ? 1f : 0f;
-        }
+        EventDelegate.Execute(onChange);
     }
 }
 

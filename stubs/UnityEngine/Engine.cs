@@ -435,33 +435,17 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        private readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-
-        internal Texture GetTexture(string property)
-        {
-            return textures.TryGetValue(property, out Texture t) ? t : null;
-        }
-
-        internal Vector2 GetTextureOffset(string property)
-        {
-            return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero;
-        }
-
+        // Nothing is drawn, so a material keeps none of what is set on it.
         public void SetTexture(string propertyName, Texture texture)
         {
-            textures[propertyName] = texture;
         }
 
         public void SetTextureOffset(string propertyName, Vector2 offset)
         {
-            offsets[propertyName] = offset;
         }
 
         public void SetTextureScale(string propertyName, Vector2 scale)
         {
-            scales[propertyName] = scale;
         }
     }
 

@@ -11,9 +11,7 @@ namespace UnityEngine
 {
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        None = 0
     }
 
     public struct LayerMask
@@ -91,7 +89,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
-        public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
         public bool useGravity = true;
@@ -114,14 +111,10 @@ namespace UnityEngine
         {
             if (!isKinematic)
             {
-                velocity = velocity + (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+                velocity = velocity + (force + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
                 velocity = velocity * Mathf.Clamp01(1f - drag * dt);
-                angularVelocity = angularVelocity + torque / mass * dt;
+                angularVelocity = angularVelocity + torque * dt;
                 angularVelocity = angularVelocity * Mathf.Clamp01(1f - angularDrag * dt);
-                if ((constraints & RigidbodyConstraints.FreezeRotation) != 0)
-                {
-                    angularVelocity = Vector3.zero;
-                }
                 transform.position = transform.position + velocity * dt;
                 float speed = angularVelocity.magnitude;
                 if (speed > 0f)
@@ -280,11 +273,6 @@ namespace UnityEngine
         private AnimationClip playing;
         private float clipTime;
         private int nextEvent;
-
-        internal string playingName
-        {
-            get { return playing != null ? playing.name : null; }
-        }
 
         public AnimationClip GetClip(string name)
         {

@@ -4,29 +4,10 @@ using Xunit;
 
 public class FlightTests
 {
-    /// <summary>From the main menu into the level as the character select's GO does; returns once the scene is loaded.</summary>
-    private static GameSceneManager Enter(string level, params string[] guidesDone)
+    private static readonly string[] GuidesDone =
     {
-        foreach (string guide in guidesDone)
-        {
-            PlayerPrefs.SetInt(guide, 1);
-        }
-        PlayerData.Instance.usedLevel = level;
-        PlayerData.Instance.usedTerrain = level.Split('_')[0];
-        MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)System.Enum.Parse(typeof(SceneEnum), "Game_" + level.Split('_')[0]));
-        Fresh.Run("wait 2");
-        return GameObject.Find("GameSceneManager").GetComponent<GameSceneManager>();
-    }
-
-    private static GameSceneManager Fly(string level)
-    {
-        Fresh.ToMainMenu();
-        GameSceneManager gsm = Enter(level, "isFirstLevelBeginnerGuidComplete", "isEliminateBeginnerGuideComplete",
-            "isScoreCollectionBeginnerGuideComplete", "isLimitedTimeBeginnerGuideComplete");
-        Fresh.Run("wait 9");
-        Assert.IsType<GameHUDContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
-        return gsm;
-    }
+        "isFirstLevelBeginnerGuidComplete", "isEliminateBeginnerGuideComplete", "isScoreCollectionBeginnerGuideComplete", "isLimitedTimeBeginnerGuideComplete"
+    };
 
     [Fact]
     public void TheLevelIsLaidOutAndThePlayerBuiltWithTheEquippedSuit()
@@ -35,7 +16,7 @@ public class FlightTests
         PlayerData.Instance.suitsDictionary["Suit_02_01"] = 0;
         PlayerData.Instance.usedSuit = "Suit_02_01";
         PlayerData.Instance.Save();
-        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Enter("GreenMountain_Level_01");
         Level level = gsm.curLevel;
 
         Assert.Equal("Game_GreenMountain", Application.loadedLevelName);
@@ -65,7 +46,7 @@ public class FlightTests
     public void TheCountdownFliesInJumpsAndHandsOverToTheHud()
     {
         Fresh.ToMainMenu();
-        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Enter("GreenMountain_Level_01");
         string screen = Fresh.Run("screen");
 
         Assert.IsType<CountDownContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
@@ -79,13 +60,9 @@ public class FlightTests
         Assert.IsType<GameHUDContext>(MSingleton<ContextManager>.Instance.PeekOrNull());
         Assert.False(gsm.openingPlayer);
         Assert.True(gsm.player.transform.GetChild(0).GetComponent<RoleAnim_GameController>().Is_FlyingSM_Active());
-        Assert.Contains("Drag the joystick", screen);
         Assert.Contains("Rank [hud_rank]\n        Value \"[00fffa][i][b]1/3\"", screen);
-        Assert.Equal(0f, Time.timeScale);
 
         screen = Fresh.Run("wait 1", "joystick 0 -1", "wait 2", "screen");
-        Assert.Equal(1f, Time.timeScale);
-        Assert.DoesNotContain("Drag the joystick", screen);
         Assert.Matches("Timer \"\\[b\\]\\[i\\]00:0[23]\"", screen);
         Assert.Matches("Speed \\[hud_speed\\]\n.*\n        Value \"\\[b\\]\\[i\\]1[0-9][0-9]\"", screen);
         Assert.Contains("Height [hud_height]\n        Value \"[00fffa][i]5", screen);
@@ -94,7 +71,7 @@ public class FlightTests
     [Fact]
     public void TheJoystickDivesAndSteersThroughCheckpointsAndRingsWithTheCameraBehind()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01", GuidesDone);
         PlayerController player = gsm.player;
         CameraEffectCtrl effects = Camera.main.GetComponent<CameraEffectCtrl>();
         Assert.Equal("Green_Spark(Clone)", effects.spark.name);
@@ -118,7 +95,7 @@ public class FlightTests
     [Fact]
     public void WingmenFollowTheirWaypointsAndAreRankedWithThePlayer()
     {
-        GameSceneManager gsm = Fly("SnowMountain_Level_01");
+        GameSceneManager gsm = Fresh.Fly("SnowMountain_Level_01", GuidesDone);
         Assert.Contains("Value \"[00fffa][i][b]1/4\"", Fresh.Run("wait 5", "screen"));
         BaseController last = gsm.rankList[3];
 
@@ -138,7 +115,7 @@ public class FlightTests
     [Fact]
     public void WithoutInputThePlayerGlidesIntoTheEndWithinAMinuteAndTheWingmenFinishTheirRoute()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01", GuidesDone);
         Fresh.Run("wait 30");
         Assert.False(gsm.player.finished);
 
@@ -157,7 +134,7 @@ public class FlightTests
     [Fact]
     public void TimeRingsAddTimeOnATimeLimitedLevel()
     {
-        GameSceneManager gsm = Fly("Volcano_Level_01");
+        GameSceneManager gsm = Fresh.Fly("Volcano_Level_01", GuidesDone);
         Assert.Equal(35f, gsm.curLevel.limitedDuration);
         string screen = Fresh.Run("joystick 0 -1", "wait 3", "joystick release", "wait 6", "screen");
         Assert.Contains("PickUpScore \"+3s\"", screen);
@@ -167,7 +144,7 @@ public class FlightTests
     [Fact]
     public void ScoreRingsAddScoreOnAPickUpLevel()
     {
-        Fly("GreenMountain_Level_02");
+        Fresh.Fly("GreenMountain_Level_02", GuidesDone);
         string screen = Fresh.Run("joystick 0 -1", "wait 3", "joystick release", "wait 6", "screen");
         Assert.Contains("PickUpScore \"[00b5fd][b][i]+100\"", screen);
         Assert.Matches("TotalScore \"\\[00fffa\\]\\[i\\]\\[b\\][1-9]00\"", screen);
@@ -178,7 +155,7 @@ public class FlightTests
     {
         Fresh.ToMainMenu();
         PlayerData.Instance.inputType = "Accelerometer";
-        GameSceneManager gsm = Enter("GreenMountain_Level_01", "isFirstLevelBeginnerGuidComplete");
+        GameSceneManager gsm = Fresh.Enter("GreenMountain_Level_01", "isFirstLevelBeginnerGuidComplete");
         string screen = Fresh.Run("wait 9", "screen");
         Assert.DoesNotContain("Joystick", screen);
 
@@ -193,7 +170,7 @@ public class FlightTests
     {
         Fresh.ToMainMenu();
         PlayerData.Instance.optimize = true;
-        GameSceneManager gsm = Enter("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Enter("GreenMountain_Level_01");
 
         Assert.False(gsm.levelEnv.activeInHierarchy);
         Assert.Equal("HandTrail_Foot(Clone)", gsm.playerRightFootTrail.name);

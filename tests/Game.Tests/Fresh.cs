@@ -44,6 +44,52 @@ public static class Fresh
         return string.Concat(commands.Select(Host.Execute));
     }
 
+    /// <summary>Runs the commands with the game's log caught; returns what they print and the log.</summary>
+    public static string Logged(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            return Run(commands) + log;
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+    }
+
+    /// <summary>From the main menu into the level as the character select's GO does; returns once the scene is loaded.</summary>
+    public static GameSceneManager Enter(string level, params string[] guidesDone)
+    {
+        foreach (string guide in guidesDone)
+        {
+            PlayerPrefs.SetInt(guide, 1);
+        }
+        string terrain = level.Split('_')[0];
+        PlayerData.Instance.AddLevel(level, 0);
+        PlayerData.Instance.AddTerrain(terrain, 0);
+        PlayerData.Instance.usedLevel = level;
+        PlayerData.Instance.usedTerrain = terrain;
+        MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)Enum.Parse(typeof(SceneEnum), "Game_" + terrain));
+        Run("wait 2");
+        return GameObject.Find("GameSceneManager").GetComponent<GameSceneManager>();
+    }
+
+    /// <summary>From a new save into the level, until the HUD runs.</summary>
+    public static GameSceneManager Fly(string level, params string[] guidesDone)
+    {
+        ToMainMenu();
+        GameSceneManager gsm = Enter(level, guidesDone);
+        for (int i = 0; i < 40 && !(MSingleton<ContextManager>.Instance.PeekOrNull() is GameHUDContext); i++)
+        {
+            Run("wait 0.5");
+        }
+        Run("frames 2");
+        return gsm;
+    }
+
     private static void ResetStatics()
     {
         MSingleton<PlayerData>.Destroy();

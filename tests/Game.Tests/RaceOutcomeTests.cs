@@ -6,32 +6,10 @@ public class RaceOutcomeTests
 {
     private const string Guide = "isFirstLevelBeginnerGuidComplete";
 
-    /// <summary>From the main menu into the level, as the select scene's GO does, until the HUD runs.</summary>
-    private static GameSceneManager Fly(string level, params string[] guidesDone)
-    {
-        Fresh.ToMainMenu();
-        foreach (string guide in guidesDone)
-        {
-            PlayerPrefs.SetInt(guide, 1);
-        }
-        string terrain = level.Split('_')[0];
-        PlayerData.Instance.AddLevel(level, 0);
-        PlayerData.Instance.AddTerrain(terrain, 0);
-        PlayerData.Instance.usedLevel = level;
-        PlayerData.Instance.usedTerrain = terrain;
-        MSingleton<SceneSwitcher>.Instance.ChangeScene((SceneEnum)System.Enum.Parse(typeof(SceneEnum), "Game_" + terrain));
-        for (int i = 0; i < 40 && !(MSingleton<ContextManager>.Instance.PeekOrNull() is GameHUDContext); i++)
-        {
-            Fresh.Run("wait 0.5");
-        }
-        Fresh.Run("frames 2");
-        return GameObject.Find("GameSceneManager").GetComponent<GameSceneManager>();
-    }
-
     [Fact]
     public void ReachingTheEndPaysTheRewardOnceAndOffersTheNextLevel()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01", Guide);
         int coins = PlayerData.Instance.Coins;
         gsm.player.transform.position = gsm.curLevel.endPoint.position;
         string screen = Fresh.Run("wait 5", "screen");
@@ -57,7 +35,7 @@ public class RaceOutcomeTests
     [Fact]
     public void HittingTheGroundOpensTheFailMenuAndRetryRestarts()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01", Guide);
         gsm.player.transform.position = new Vector3(0, 1, 500);
         string screen = Fresh.Run("wait 1", "screen");
         Assert.True(gsm.player.death);
@@ -75,7 +53,7 @@ public class RaceOutcomeTests
     [Fact]
     public void ScoreLevelCountsRingsAndLowFlightUnlocksTheNextTerrainAndOffersASuitToBuy()
     {
-        GameSceneManager gsm = Fly("SnowMountain_Level_03", Guide, "isRatingShow", "isScoreCollectionBeginnerGuideComplete");
+        GameSceneManager gsm = Fresh.Fly("SnowMountain_Level_03", Guide, "isRatingShow", "isScoreCollectionBeginnerGuideComplete");
         PlayerData.Instance.Coins += 5000;
         PlayerData.Instance.starsNumber = 11;
         gsm.player.transform.position = new Vector3(0, 562.5f, 150);
@@ -103,7 +81,7 @@ public class RaceOutcomeTests
     [Fact]
     public void EliminationRemovesTheLastRacerEveryPeriodAndTheHudNamesIt()
     {
-        GameSceneManager gsm = Fly("Volcano_Level_02", Guide);
+        GameSceneManager gsm = Fresh.Fly("Volcano_Level_02", Guide);
         Assert.Contains("type_eliminate", Fresh.Run("screen"));
         Assert.Equal(0f, Time.timeScale);
         string last = gsm.rankList[3].characterName;
@@ -124,7 +102,7 @@ public class RaceOutcomeTests
     [Fact]
     public void APlayerInLastPlaceIsOutWithTheLosingResult()
     {
-        GameSceneManager gsm = Fly("Volcano_Level_02", Guide, "isEliminateBeginnerGuideComplete");
+        GameSceneManager gsm = Fresh.Fly("Volcano_Level_02", Guide, "isEliminateBeginnerGuideComplete");
         gsm.player.transform.position = new Vector3(0, 600, -2000);
         string screen = Fresh.Run("wait 12", "screen");
 
@@ -141,7 +119,7 @@ public class RaceOutcomeTests
     [Fact]
     public void TimeRunsOutAndFinishesTheRaceWithoutTheFinishStar()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_03", Guide, "isLimitedTimeBeginnerGuideComplete");
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_03", Guide, "isLimitedTimeBeginnerGuideComplete");
         Assert.Contains("00:40", Fresh.Run("screen"));
         gsm.player.transform.position = new Vector3(1500, 600, 0);
         string screen = Fresh.Run("wait 20", "screen");
@@ -160,7 +138,7 @@ public class RaceOutcomeTests
     [Fact]
     public void PauseStopsTimeAndResumeSettingsAndMainMenuWork()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01", Guide);
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01", Guide);
         string screen = Fresh.Run("tap UI Root/GameHUDView/Window/Btn_Pause", "wait 1", "screen");
         Assert.Contains("PAUSED", screen);
         Assert.Equal(0f, Time.timeScale);
@@ -185,7 +163,7 @@ public class RaceOutcomeTests
     [Fact]
     public void FirstRunGuidesFreezeTimeUntilTheJoystickAndATouch()
     {
-        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        GameSceneManager gsm = Fresh.Fly("GreenMountain_Level_01");
         string screen = Fresh.Run("screen");
         Assert.Contains("Drag the joystick", screen);
         Assert.Equal(0f, Time.timeScale);

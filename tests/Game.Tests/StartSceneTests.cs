@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using QuavaVan;
@@ -17,22 +15,6 @@ public class StartSceneTests
     private static PlayerData Data
     {
         get { return MSingleton<PlayerData>.Instance; }
-    }
-
-    /// <summary>Runs the commands with the game's log caught; returns what they print and the log.</summary>
-    private static string Logged(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            return Fresh.Run(commands) + log;
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
     }
 
     /// <summary>A second run after the first level's tutorial, with the flag the game saves when it ends.</summary>
@@ -78,7 +60,7 @@ public class StartSceneTests
             Assert.DoesNotContain(open[1], Fresh.Run("tap UI Root/" + open[2], "wait 1", "screen"));
         }
         Assert.Contains("Btn_MoreGame [btn_moregame]\n      Tip", Fresh.Run("screen"));
-        Assert.Contains("Opens more games", Logged(Menu + "Btn_MoreGame"));
+        Assert.Contains("Opens more games", Fresh.Logged(Menu + "Btn_MoreGame"));
         Assert.DoesNotContain("Btn_MoreGame [btn_moregame]\n      Tip", Fresh.Run("focus false", "focus true", "screen"));
 
         screen = Fresh.Run(Menu + "Btn_Play", "wait 0.5", "screen");
@@ -137,10 +119,10 @@ public class StartSceneTests
         Fresh.ToMainMenu();
         Assert.Contains("\"[b][i]Exit the game?\"", Fresh.Run("key Escape", "wait 1", "screen"));
         Assert.DoesNotContain("Exit the game?", Fresh.Run("tap UI Root/ExitMenuView/Window/Btn_No", "wait 1", "screen"));
-        Assert.Contains("Opens more games", Logged("key Escape", "wait 1", "tap UI Root/ExitMenuView/Window/Btn_MoreGame"));
+        Assert.Contains("Opens more games", Fresh.Logged("key Escape", "wait 1", "tap UI Root/ExitMenuView/Window/Btn_MoreGame"));
         Assert.False(PlayerLoop.quitRequested);
 
-        Assert.Contains("Notification alarm set", Logged("tap UI Root/ExitMenuView/Window/Btn_Yes"));
+        Assert.Contains("Notification alarm set", Fresh.Logged("tap UI Root/ExitMenuView/Window/Btn_Yes"));
         Assert.True(PlayerLoop.quitRequested);
         Assert.Equal(1, PlayerPrefs.GetInt("isFirstOpen", 0));
     }
@@ -169,7 +151,7 @@ public class StartSceneTests
         screen = Fresh.Run(Menu + "Btn_Achievement", "wait 1", "tap UI Root/AchievementView/TopPanel/Btn_SuperCoin", "wait 1", "screen");
         Assert.Contains("[store_diamond_0]", screen);
         Assert.DoesNotContain("[store_coin_0]", screen);
-        screen = Logged(Store + "Tab_Coin", Store + "CoinList/Coin_0", "wait 1", "screen");
+        screen = Fresh.Logged(Store + "Tab_Coin", Store + "CoinList/Coin_0", "wait 1", "screen");
         Assert.Contains("Billing: purchase requested for coin_199 (never paid)", screen);
         Assert.DoesNotContain("[store_diamond_0]", screen);
         Assert.Equal(1201, Data.Coins);
@@ -219,16 +201,16 @@ public class StartSceneTests
         string[] quit = { "key Escape", "wait 1", "tap UI Root/ExitMenuView/Window/Btn_Yes" };
         Fresh.ToMainMenu();
         Fresh.Run(notify);
-        Assert.Contains("Notification alarm skipped: notifications off", Logged(quit));
+        Assert.Contains("Notification alarm skipped: notifications off", Fresh.Logged(quit));
 
         Fresh.Restart();
         Fresh.Run("wait 6");
-        Assert.Contains("Notification alarm skipped: notifications off", Logged(quit));
+        Assert.Contains("Notification alarm skipped: notifications off", Fresh.Logged(quit));
 
         Fresh.Restart();
         Fresh.Run("wait 6");
         Fresh.Run(notify);
-        Assert.Contains("Notification alarm set", Logged(quit));
+        Assert.Contains("Notification alarm set", Fresh.Logged(quit));
     }
 
     [Fact]
@@ -238,7 +220,7 @@ public class StartSceneTests
         string screen = Fresh.Run(Menu + "Btn_SpecialSell", "wait 1", "screen");
         Assert.Contains("\"[b][i]Now Just $ 4.99\"", screen);
         Assert.Equal("Gifts/Giftpack1", GameObject.Find("UI Root/SpecialSellView/Gift").GetComponent<UITexture>().mainTexture.name);
-        Assert.Contains("purchase requested for gift_01 (never paid)", Logged(Sale + "Btn_Buy", "wait 1"));
+        Assert.Contains("purchase requested for gift_01 (never paid)", Fresh.Logged(Sale + "Btn_Buy", "wait 1"));
         Assert.Equal(1, Data.Coins);
         Assert.False(Data.purchaseFistSell);
 

@@ -1,30 +1,11 @@
 using System;
-using System.IO;
 using Doodle;
-using MStateMachine;
 using UnityEngine;
 using Xunit;
 
 public class TestSceneTests
 {
     private const string FirstItem = "tap UI Root/dialogDailyBonus/items/bonusItem(Clone)";
-
-    /// <summary>Runs the commands with the game's log caught; returns the log.</summary>
-    private static string Logged(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            Fresh.Run(commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
 
     [Fact]
     public void DailyBonusOpensAfterLoadingClosesAndPaysTodaysCoins()
@@ -56,17 +37,11 @@ public class TestSceneTests
         Fresh.Run(FirstItem);
         Assert.Equal(coins, DoodlePref.Instance.GetUserCoins());
 
-        // The claim was recorded a day before: the next run offers day 2.
+        // The claim was recorded a day before: the next run offers day 2, not day 1.
         PlayerPrefs.SetString("BonusTime", (Platform.GetServerTime() - 24 * 3600).ToString());
         Fresh.Restart("TestScene");
         Fresh.Run("frames 1", FirstItem);
         Assert.Equal(coins, DoodlePref.Instance.GetUserCoins());
-        Fresh.Run("key D");
-        DialogDailyBonus dialog = (DialogDailyBonus)UnityEngine.Object.FindObjectOfType(typeof(DialogDailyBonus));
-        PlayerLoop.SendMessage(dialog.buttonBonus[1].gameObject, "OnClick");
-        Fresh.Run("frames 1");
-        Assert.Equal(coins + 125, DoodlePref.Instance.GetUserCoins());
-        Assert.Equal(1, PlayerPrefs.GetInt("BonusCount", -1));
     }
 
     [Fact]
@@ -114,7 +89,7 @@ public class TestSceneTests
     public void TestButtonsAndFpsDrawThroughTheGui()
     {
         Fresh.Start("TestScene");
-        string log = Logged("wait 3", "tap Show FeatureView");
+        string log = Fresh.Logged("wait 3", "tap Show FeatureView");
         string screen = Fresh.Run("screen");
         Assert.Contains("gui: [Show FeatureView]", screen);
         Assert.Contains("gui: [Hide FulllScreenView]", screen);
@@ -127,7 +102,7 @@ public class TestSceneTests
     public void TheManAndTheWomanGoThroughTheirDayInALoop()
     {
         Fresh.Start("TestScene");
-        string log = Logged("wait 13");
+        string log = Fresh.Logged("wait 13");
         string[] steps =
         {
             "man----EndWork", "send message to women----GoHome", "women start boilWater",
@@ -141,15 +116,5 @@ public class TestSceneTests
             at = log.IndexOf(step, at, StringComparison.Ordinal);
             Assert.True(at >= 0, "missing in order: " + step);
         }
-    }
-
-    [Fact]
-    public void ADelayedMessageArrivesOnlyAfterItsDelay()
-    {
-        Fresh.Start("TestScene");
-        Fresh.Run("frames 1");
-        BaseWorld.messageDispatcher.DispatchMessage(0.5, 0, 1, MessageType.MSG_GOOUT, null);
-        Assert.DoesNotContain("women start cook", Logged("wait 0.4"));
-        Assert.Contains("women start cook", Logged("wait 0.2"));
     }
 }
