@@ -15,12 +15,17 @@ public class WingsuitController : MonoBehaviour
 	public float m_Lift = 0.002f;
 
 	/// <summary>
-	/// Nose-down pitch, in radians, that the body holds with no pitch input.
+	/// Nose-down pitch, in radians, that the body holds with no pitch input; the wingmen's prefab sets
+	/// 0.8 (see m_PitchEffect).
 	/// </summary>
 	public float m_GlidePitch = 0.2f;
 
 	/// <summary>
-	/// Radians of pitch that full pitch input raises (positive input) or lowers the nose by.
+	/// Radians of pitch that full pitch input raises (positive input) or lowers the nose by. The
+	/// wingmen's prefab sets 0.6: their AI turns the waypoint's angle below the horizon, held to 28..80
+	/// degrees, into pitch input 1..-1, which then holds the nose 0.2..1.4 rad (11..80 degrees) down,
+	/// near the course's glide with air brakes while the waypoint is shallow, and near the waypoint's
+	/// own angle with throttle when it is steep.
 	/// </summary>
 	public float m_PitchEffect = 0.1f;
 
@@ -51,11 +56,15 @@ public class WingsuitController : MonoBehaviour
 
 	private float m_YawEffect;
 
+	/// <summary>
+	/// Thrust at full throttle. The wingmen fly a course shallower than 28 degrees braking at throttle
+	/// 0.1, so the normal powers their levels give are about ten times a suit's.
+	/// </summary>
 	public float MaxEnginePower { get; set; }
 
 	/// <summary>
-	/// Nose angle below the horizon, in radians; positive when the nose points down, as the wingmen
-	/// compare it with the angle to their waypoint.
+	/// Nose angle below the horizon, in radians; positive when the nose points down. The wingmen take
+	/// away the waypoint's elevation above the nose, which leaves the waypoint's angle below the horizon.
 	/// </summary>
 	public float PitchAngle { get; private set; }
 

@@ -119,19 +119,23 @@ public class FlightTests
     public void WingmenFollowTheirWaypointsAndAreRankedWithThePlayer()
     {
         GameSceneManager gsm = Fly("SnowMountain_Level_01");
-        Assert.Contains("Value \"[00fffa][i][b]1/4\"", Fresh.Run("wait 5", "screen"));
+        Assert.Contains("Value \"[00fffa][i][b]1/4\"", Fresh.Run("joystick 0 -1", "wait 5", "screen"));
         BaseController last = gsm.rankList[3];
 
         string screen = Fresh.Run("wait 6", "screen");
         Assert.True(last.isEliminated);
         Assert.Contains("Value \"[00fffa][i][b]1/3\"", screen);
         Assert.Contains(last.characterName + " has been eliminated!", screen);
-        Fresh.Run("wait 9");
-        foreach (WingmanAIController wingman in gsm.wingmanAIs.FindAll(w => !w.isEliminated))
+        for (int i = 0; i < gsm.wingmanAIs.Count; i++)
         {
-            Assert.InRange(wingman.transform.position.z, 400f, 700f);
-            Assert.InRange(wingman.transform.position.x, -20f, 20f);
-            Assert.Equal(1, wingman._currentCheckpointIndex);
+            WingmanAIController wingman = gsm.wingmanAIs[i];
+            if (wingman.isEliminated)
+            {
+                continue;
+            }
+            Assert.InRange(wingman.transform.position.z, 600f, 900f);
+            Assert.InRange(wingman.transform.position.x - gsm.curLevel.wingmanAIs[i].aiWaypoints[2].x, -5f, 5f);
+            Assert.Equal(2, wingman._currentCheckpointIndex);
         }
     }
 
@@ -151,6 +155,24 @@ public class FlightTests
         {
             Assert.False(wingman.gameObject.activeInHierarchy);
             Assert.True(wingman.transform.position.z > 1450f);
+        }
+    }
+
+    [Fact]
+    public void WingmenReachTheEndWithinAQuarterOfADivingPlayersTime()
+    {
+        GameSceneManager gsm = Fly("GreenMountain_Level_01");
+        Fresh.Run("joystick 0 -0.5", "wait 25");
+        Assert.True(gsm.player.ReachDestination);
+        float diving = gsm.player.timeCost;
+
+        gsm = Fly("GreenMountain_Level_01");
+        gsm.player.transform.position = new Vector3(1500, 600, 0);
+        Fresh.Run("wait 30");
+        foreach (WingmanAIController wingman in gsm.wingmanAIs)
+        {
+            Assert.True(wingman.ReachDestination);
+            Assert.InRange(wingman.timeCost, diving * 0.75f, diving * 1.25f);
         }
     }
 

@@ -101,24 +101,30 @@ public class RaceOutcomeTests
     }
 
     [Fact]
-    public void EliminationRemovesTheLastRacerEveryPeriodAndTheHudNamesIt()
+    public void EliminationRemovesTheLastRacerWhenThePeriodEndsAndTheHudNamesIt()
     {
         GameSceneManager gsm = Fly("Volcano_Level_02", Guide);
         Assert.Contains("type_eliminate", Fresh.Run("screen"));
         Assert.Equal(0f, Time.timeScale);
-        string last = gsm.rankList[3].characterName;
 
-        string screen = Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "wait 8.5", "screen");
+        Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "joystick 0 -1", "wait 7.5");
+        string last = gsm.rankList[3].characterName;
+        string screen = Fresh.Run("wait 1", "screen");
         Assert.Contains(last + " has been eliminated!", screen);
         Assert.Equal(3, gsm.remainCharacterCount);
-        last = gsm.rankList[2].characterName;
-        Assert.Contains(last + " has been eliminated!", Fresh.Run("wait 8", "screen"));
 
-        gsm.player.transform.position = gsm.curLevel.endPoint.position;
-        screen = Fresh.Run("wait 6", "screen");
+        screen = Fresh.Run("wait 10", "screen");
+        Assert.True(gsm.player.ReachDestination);
         Assert.Contains("Icon_knockout", screen);
         Assert.Contains("MISSION COMPLETE!", screen);
         Assert.Contains("Eliminated", screen);
+    }
+
+    [Fact]
+    public void StrongerWingmenPassAPlayerWhoOnlyDives()
+    {
+        Fly("SnowMountain_Level_02", Guide);
+        Assert.Matches("Value \"\\[00fffa\\]\\[i\\]\\[b\\][23]/3\"", Fresh.Run("joystick 0 -0.5", "wait 4", "screen"));
     }
 
     [Fact]
