@@ -17,6 +17,7 @@ public class RaceOutcomeTests
         Assert.Contains("RatingMenuView", screen);
         screen = Fresh.Run("tap UI Root/RatingMenuView/Window/Btn_No", "wait 1", "screen");
         Assert.Contains("Title [YouWin]", screen);
+        System.Console.Error.WriteLine("DBG " + screen);
         Assert.Contains("MISSION COMPLETE!", screen);
         Assert.Contains("Star2 [Star_big_color]", screen);
         Assert.Equal(3, PlayerData.Instance.levelsDictionary["GreenMountain_Level_01"]);
@@ -84,19 +85,28 @@ public class RaceOutcomeTests
         GameSceneManager gsm = Fresh.Fly("Volcano_Level_02", Guide);
         Assert.Contains("type_eliminate", Fresh.Run("screen"));
         Assert.Equal(0f, Time.timeScale);
-        string last = gsm.rankList[3].characterName;
 
-        string screen = Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "wait 8.5", "screen");
+        Fresh.Run("wait 1.5", "tap UI Root/GameHUDView/Mask", "joystick 0 -1", "wait 3", "joystick 0 -0.2", "wait 4.5");
+        string last = gsm.rankList[3].characterName;
+        string screen = Fresh.Run("wait 1", "screen");
         Assert.Contains(last + " has been eliminated!", screen);
         Assert.Equal(3, gsm.remainCharacterCount);
+        Fresh.Run("wait 7.5");
         last = gsm.rankList[2].characterName;
-        Assert.Contains(last + " has been eliminated!", Fresh.Run("wait 8", "screen"));
+        Assert.Contains(last + " has been eliminated!", Fresh.Run("wait 1", "screen"));
 
         gsm.player.transform.position = gsm.curLevel.endPoint.position;
         screen = Fresh.Run("wait 6", "screen");
         Assert.Contains("Icon_knockout", screen);
         Assert.Contains("MISSION COMPLETE!", screen);
         Assert.Contains("Eliminated", screen);
+    }
+
+    [Fact]
+    public void StrongerWingmenPassAPlayerWhoOnlyDives()
+    {
+        Fresh.Fly("SnowMountain_Level_02", Guide);
+        Assert.Matches("Value \"\\[00fffa\\]\\[i\\]\\[b\\][23]/3\"", Fresh.Run("joystick 0 -0.5", "wait 4", "screen"));
     }
 
     [Fact]
