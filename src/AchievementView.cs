@@ -70,7 +70,7 @@ public class AchievementView : BaseView
 				Destroy(this.achievementItems[i]);
 			}
 
-			this.achievementItems = null;
+			this.achievementItems = new GameObject[achievementDatabase.AchievementList.Count];
 		}
 		else
 		{

@@ -247,6 +247,11 @@ public class AudioManager : MonoBehaviour
             {
                 noLoopSoundSource01.Stop();
             }
+
+            if (noLoopSoundSource02)
+            {
+                noLoopSoundSource02.Stop();
+            }
         }
     }
 

@@ -1009,7 +1009,7 @@ public class CharacterSelectView : BaseView
 			if (isPressed && !this.label_HelmetDescribe01.parent.gameObject.active)
 			{
 				Helmet helmet2 = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[this.CurHelmetIndex];
-				this.label_HelmetDescribe01.text = helmet2.helmetAbilities[1].describe.Replace("\\n", "\n");
+				this.label_HelmetDescribe01.text = helmet2.helmetAbilities[0].describe.Replace("\\n", "\n");
 				this.label_HelmetDescribe01.transform.parent.localScale = Vector3.zero;
 				this.label_HelmetDescribe01.parent.gameObject.SetActive(true);
 				// This bubble grows to x = -1, mirroring it horizontally.

@@ -51,6 +51,7 @@ using QuavaVan;
         public override void OnExit(BaseContext context)
         {   
             base.OnExit(context);
+            Platform.HideFeatureView();
             // The view is deactivated only after the shrink tween ends, so the closing animation
             // stays visible.
             fullScreenWidget.transform.DOScale(Vector3.one*0.9f,0.22f).SetEase(Ease.InBack).

@@ -47,7 +47,7 @@ public class FailMenuView : BaseView
                     Platform.ShowFullScreenSmall();
                 }
             }
-            else if (!MSingleton<PlayerSelectedInfo>.Instance.adShowed || (((Time.time - MSingleton<PlayerSelectedInfo>.Instance.levelStartTime) >= 60f) || (MSingleton<PlayerSelectedInfo>.Instance.interruptCount == 3)))
+            else if (!MSingleton<PlayerSelectedInfo>.Instance.adShowed || (((Time.time - MSingleton<PlayerSelectedInfo>.Instance.levelStartTime) >= 60f) || (MSingleton<PlayerSelectedInfo>.Instance.interruptCount >= 3)))
             {
                 MSingleton<PlayerSelectedInfo>.Instance.interruptCount = 0;
                 MSingleton<PlayerSelectedInfo>.Instance.resetLevelStartTime = true;

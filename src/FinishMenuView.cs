@@ -187,7 +187,7 @@ public class FinishMenuView : BaseView {
                         
                     } else if(MSingleton<PlayerSelectedInfo>.Instance.adShowed == false ||
                        Time.time - MSingleton<PlayerSelectedInfo>.Instance.levelStartTime >= 60f ||
-                       MSingleton<PlayerSelectedInfo>.Instance.interruptCount == 3) {
+                       MSingleton<PlayerSelectedInfo>.Instance.interruptCount >= 3) {
 
                        MSingleton<PlayerSelectedInfo>.Instance.interruptCount = 0;
 
@@ -420,6 +420,15 @@ public class FinishMenuView : BaseView {
         gameObject.SetActive( false );
     }
 
+    /// <summary>
+    /// Runs on exit and when the scene is left with the results still shown, so the balance
+    /// handlers added in OnEnter never outlive this view.
+    /// </summary>
+    private void OnDisable() {
+        MSingleton<PlayerData>.Instance.OnCoinChangeEvent -= this.OnCoinChange;
+        MSingleton<PlayerData>.Instance.OnSuperCoinChangeEvent -= this.OnSuperCoinChange;
+    }
+
     public override void OnResume( BaseContext context ) {
         base.OnResume( context );
 
@@ -560,6 +569,7 @@ public class FinishMenuView : BaseView {
         } else if ( m_finishMenuContex.gameSceneManager.isNextTerrainUnlock ) {
             MSingleton<PlayerData>.Instance.usedLevel = m_finishMenuContex.gameSceneManager.nextLevelName;
             MSingleton<PlayerData>.Instance.usedTerrain = m_finishMenuContex.gameSceneManager.nextTerrainName;
+            MSingleton<PlayerData>.Instance.Save();
         }
     }
 

@@ -151,6 +151,7 @@ public class GameHUDView : BaseView
                 break;
         }
 
+        lable_Timer.gameObject.SetActive(true);
         lable_Timer.color = Color.white;
         lable_Timer.GetComponent<TweenColor>().enabled = false;
         lable_EliminateMsg.gameObject.SetActive(false);
@@ -484,6 +485,7 @@ public class GameHUDView : BaseView
         player.GetComponent<CharCollisionCtrl>().OnScoreRingCollision -= HitScoreRing;
         player.GetComponent<CharCollisionCtrl>().OnTimeRingCollision -= HitTimeRing;
         m_gameSceneManager.OnRankListChangeEvent -= OnRankChange;
+        m_gameSceneManager.OnEliminateEvent -= OnEliminateEvent;
         gameObject.SetActive(false);
     }
     /// <summary>
@@ -837,7 +839,7 @@ public class GameHUDView : BaseView
                 lable_Timer.GetComponent<TweenColor>().enabled = false;
             }
         }
-        // Once the player finishes, the timer label is hidden for the rest of the level.
+        // Once the player finishes, the timer label is hidden until the HUD is entered again.
         if (m_gameSceneManager.player.finished && lable_Timer.gameObject.active)
         {
             lable_Timer.gameObject.active = false;
@@ -970,6 +972,7 @@ public class GameHUDView : BaseView
         if (m_SingleScore > 0)
         {
             TotalScore += m_SingleScore;
+            m_SingleScore = 0;
         }
         return TotalScore;
     }

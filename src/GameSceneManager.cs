@@ -62,10 +62,10 @@ public class GameSceneManager : BaseSceneManager
 
     private void Awake()
     {
-        OnEnter();
         PlayerSelectedInfo.Instance.adShowed = false;
         PlayerSelectedInfo.Instance.interruptCount = 0;
         MSingleton<PlayerSelectedInfo>.Instance.resetLevelStartTime = true;
+        OnEnter();
     }
 
     public override void OnEnter()

@@ -51,6 +51,7 @@ public class HintWindowView : BaseView
 			btn_yes.gameObject.SetActive (false);
 			return;
 		}
+		btn_yes.gameObject.SetActive (true);
 
 		EventDelegate.Add (btn_yes.onClick, delegate() {
 			AudioManager.Instance.PlayBtnClick ();
@@ -79,7 +80,7 @@ public class HintWindowView : BaseView
 		canClose = false;
 		AudioManager.Instance.PlayBtnClick ();
         btn_no.transform.DOShakeScale(0.2f, 0.2f, 10, 90, true);
-		hintWindow.transform.DOLocalMoveX (-Screen.width, 0.3f).OnComplete(delegate() {
+		hintWindow.transform.DOLocalMoveX (-Screen.width, 0.3f).SetUpdate(true).OnComplete(delegate() {
 			ContextManager.Instance.Pop ();
 		});
 	}

@@ -118,10 +118,6 @@ public class LevelSelectView : BaseView {
 		m_selectSceneManager = ((LevelSelectContex)context).selectSceneManager;
 		Level curLevel = PlayerSelectedInfo.Instance.SelectedLevel;
 
-		// CurLevelIdnex is set before levelCount is assigned below, so on the first entry the
-		// right-arrow check compares against the previous terrain's count, or zero.
-		CurLevelIdnex = PlayerSelectedInfo.Instance.LevelDataAsset.GetLevelIndex(PlayerData.Instance.usedLevel);
-
 		switch(terrainName){
 		case "Volcano":
 			m_currentTerrainLevels = PlayerSelectedInfo.Instance.LevelDataAsset.levelList_Volcano;
@@ -143,6 +139,9 @@ public class LevelSelectView : BaseView {
 			break;
 		default: break;
 		}
+
+		// Set once levelCount holds this terrain's count, which the right-arrow check reads.
+		CurLevelIdnex = PlayerSelectedInfo.Instance.LevelDataAsset.GetLevelIndex(PlayerData.Instance.usedLevel);
 
 		DisplayLevelInfo (curLevel);
 	}
@@ -233,9 +232,7 @@ public class LevelSelectView : BaseView {
 	}
 
 	void ChangeLevel(int dir){
-		// The clamp upper bound is levelCount, not levelCount - 1. Indexes stay in range only
-		// because the right arrow is hidden on the last level.
-		CurLevelIdnex = Mathf.Clamp(CurLevelIdnex+dir, 0, levelCount);
+		CurLevelIdnex = Mathf.Clamp(CurLevelIdnex+dir, 0, levelCount - 1);
 		DisplayLevelInfo(m_currentTerrainLevels[CurLevelIdnex]);
 		grid_levels.GetComponent<UICenterOnChild>().CenterOn(grid_levels.transform.GetChild(CurLevelIdnex));
 	}

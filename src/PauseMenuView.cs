@@ -45,7 +45,7 @@ public class PauseMenuView : BaseView
             // the third pause since the last ad. For example, a player pausing at 20s, 35s and 50s
             // gets the ad on the third pause.
             bool _isAdCooldownTimeUp = Time.time - MSingleton<PlayerSelectedInfo>.Instance.levelStartTime >= 60f;
-            bool _isOverFrequencyLimit = MSingleton<PlayerSelectedInfo>.Instance.interruptCount == 3;
+            bool _isOverFrequencyLimit = MSingleton<PlayerSelectedInfo>.Instance.interruptCount >= 3;
             if (_isAdCooldownTimeUp || _isOverFrequencyLimit)
             {
                 // After an ad, both the counter and the timer restart, so the next ad needs

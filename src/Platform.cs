@@ -492,6 +492,7 @@ public class Platform : MonoBehaviour
         texture.Apply();
 
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
 
         // block to open the file and write the bytes
         string imagePath = Application.persistentDataPath + "/" + System.DateTime.Now.ToFileTime().ToString() + ".png";

@@ -330,7 +330,7 @@ public class PlayerData {
 	/// partway through, leaving the fields partly updated.
 	/// </summary>
 	public void Read () {
-		BinaryReader reader = new BinaryReader(new FileStream(saveFile, FileMode.Open)) ;
+		using BinaryReader reader = new BinaryReader(new FileStream(saveFile, FileMode.Open)) ;
 		version = reader.ReadInt32();
 		Coins = reader.ReadInt32();
 		SuperCoins = reader.ReadInt32 ();

@@ -36,7 +36,7 @@ public class QualityManager {
 		Quality graphicsMemoryQ = GetGraphicsMemoryQuality();
 		if(graphicsMemoryQ < memoryQ)
 		{
-			currentQuality = (Quality)((int)memoryQ - 100);  
+			currentQuality = (Quality)((int)memoryQ - 1);  
 		}
 		else
 		{

@@ -51,7 +51,7 @@ public class StoreHintWindowView : BaseView
         _gameSceneManager.DestoryStoreCharacter();
 
         btn_no.DOShakeScale(0.2f, 0.2f, 10, 90, true);
-        hintWindow.DOLocalMoveX(-Screen.width, 0.3f)
+        hintWindow.DOLocalMoveX(-Screen.width, 0.3f).SetUpdate(true)
             .OnComplete(() =>
             {
                 MSingleton<ContextManager>.Instance.Pop();
@@ -86,8 +86,8 @@ public class StoreHintWindowView : BaseView
         else if (_gameSceneManager.isNextTerrainUnlock)
         {
             MSingleton<PlayerData>.Instance.usedLevel = _gameSceneManager.nextLevelName;
-            // Unlike the branch above, this branch does not call Save().
             MSingleton<PlayerData>.Instance.usedTerrain = _gameSceneManager.nextTerrainName;
+            MSingleton<PlayerData>.Instance.Save();
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using QuavaVan;
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,8 @@ public class RaceOutcomeTests
         Assert.Equal("GreenMountain_Level_02", gsm.curLevel.levelName);
         Assert.Equal(coins + gsm.rewardCoin, PlayerData.Instance.Coins);
         Assert.Equal(2, PlayerData.Instance.starsNumber);
+        Delegate coinHandlers = (Delegate)typeof(PlayerData).GetField("OnCoinChangeEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PlayerData.Instance);
+        Assert.DoesNotContain(coinHandlers?.GetInvocationList() ?? new Delegate[0], d => d.Target is FinishMenuView);
     }
 
     [Fact]

@@ -82,6 +82,17 @@ public class SelectSceneTests
     }
 
     [Fact]
+    public void LevelSelectOpenedOnTheTerrainsLastLevelHidesTheRightArrow()
+    {
+        ToTerrainSelect();
+        Data.levelsDictionary["GreenMountain_Level_03"] = 0;
+        Data.usedLevel = "GreenMountain_Level_03";
+        string screen = Fresh.Run("tap " + Terrain + "Btn_Next", "wait 1", "screen");
+        Assert.Contains("Btn_Left", screen);
+        Assert.DoesNotContain("Btn_Right", screen);
+    }
+
+    [Fact]
     public void LevelSelectBrowsesUnlocksAndMovesOn()
     {
         ToTerrainSelect();
@@ -146,6 +157,10 @@ public class SelectSceneTests
         Assert.Equal("Helmet_01_02", Data.usedHelmet);
         Assert.Equal(0, Data.SuperCoins);
 
+        screen = Fresh.Run("tap " + Character + "Helmet/Btn_Right", "press " + Character + "Helmet/1 down", "wait 0.5", "screen");
+        Assert.Matches(@"Describe1 \[bubble\]\n +Label ""Speed-up rings", screen);
+        Fresh.Run("press " + Character + "Helmet/1 up", "wait 0.5");
+
         screen = Fresh.Run("tap " + Character + "Toggle_HandTrail", "tap " + Character + "HandTrail/Btn_Right", "screen");
         Assert.Contains("Icon [HandTrail_02]", screen);
         Assert.Contains("CoinPrice \"[b]1500\"", screen);
@@ -156,6 +171,21 @@ public class SelectSceneTests
         Fresh.Restart();
         Assert.Equal("Helmet_01_02", Data.usedHelmet);
         Assert.Equal(1, Data.suitsDictionary["Suit_01_02"]);
+    }
+
+    [Fact]
+    public void AHintAfterAThankYouWithoutYesStillOffersTheStore()
+    {
+        Fresh.ToMainMenu();
+        Fresh.Run("tap UI Root/MainMenuView/Btn_Store", "wait 6");
+        Platform.Instance.OnPurchaseSuccess("gift_01");
+        Assert.Contains("Thanks!", Fresh.Run("wait 1", "screen"));
+        Fresh.Run("tap UI Root/HintWindowView/Window/Btn_No", "wait 1", "tap UI Root/SpecialSellView/Gift/Btn_Close", "wait 1");
+
+        Data.Coins = 1;
+        string screen = Fresh.Run("tap " + Character + "Suit/Btn_Right", "frames 2", "tap " + Character + "Suit/Btn_Coin", "wait 1", "screen");
+        Assert.Contains("Not enough coin!", screen);
+        Assert.Contains("CoinList", Fresh.Run("tap UI Root/HintWindowView/Window/Btn_Yes", "wait 1", "screen"));
     }
 
     [Fact]

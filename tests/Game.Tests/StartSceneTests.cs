@@ -159,6 +159,11 @@ public class StartSceneTests
         screen = Fresh.Run(Store + "Btn_Back", "wait 1", "tap UI Root/AchievementView/TopPanel/Btn_Coin", "wait 1", "screen");
         Assert.Contains("[store_coin_0]", screen);
         Assert.DoesNotContain("[store_diamond_0]", screen);
+
+        // A second tap while the screen slides in enters it again over its own items.
+        screen = Fresh.Logged(Store + "Btn_Back", "wait 1", "tap UI Root/AchievementView/TopPanel/Btn_Back", "wait 1", Menu + "Btn_Achievement", Menu + "Btn_Achievement", "wait 1", "screen");
+        Assert.DoesNotContain("Exception", screen);
+        Assert.Equal(9, Regex.Matches(screen, "Btn_Reward ").Count);
     }
 
     [Fact]
