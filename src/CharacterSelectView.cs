@@ -488,8 +488,8 @@ public class CharacterSelectView : BaseView
 		this.fading.fadeSpeed = 0.8f;
 		// BeginFade returns how long the fade takes. The scene switches only after that wait, so
 		// the cut happens on a fully black screen.
-		float t = this.fading.BeginFade(1);
-		yield return new WaitForSeconds(t);
+		float fadeDuration = this.fading.BeginFade(1);
+		yield return new WaitForSeconds(fadeDuration);
 		// Only the three terrain names listed cause a scene change. Any other name fades out and
 		// stays on this scene.
 		switch (MSingleton<PlayerSelectedInfo>.Instance.SelectedTerrain.terrainName)
@@ -644,10 +644,10 @@ public class CharacterSelectView : BaseView
 	private void ChangeHandTrail(int dir)
 	{
 		// The new index is clamped, and nothing is rebuilt when it does not change.
-		int num = Mathf.Clamp(this.CurHandTrailIndex + dir, 0, this.handTrailCount);
-		if (this.CurHandTrailIndex != num)
+		int newIndex = Mathf.Clamp(this.CurHandTrailIndex + dir, 0, this.handTrailCount);
+		if (this.CurHandTrailIndex != newIndex)
 		{
-			this.CurHandTrailIndex = num;
+			this.CurHandTrailIndex = newIndex;
 			HandTrail handTrail = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.handTrailDatabase[this.CurHandTrailIndex];
 			this.DisplayHandTrailAttribute(handTrail, true);
 		}
@@ -655,8 +655,8 @@ public class CharacterSelectView : BaseView
 
 	private void ChangeHelmet(int dir)
 	{
-		int num = Mathf.Clamp(this.CurHelmetIndex + dir, 0, this.helmetsCount);
-		if (this.CurHelmetIndex != num)
+		int newIndex = Mathf.Clamp(this.CurHelmetIndex + dir, 0, this.helmetsCount);
+		if (this.CurHelmetIndex != newIndex)
 		{
 			// The old helmet is hidden before the index moves. Doing it after would hide the new
 			// helmet instead.
@@ -665,7 +665,7 @@ public class CharacterSelectView : BaseView
 			{
 				this.helmetsModel_TV[this.CurHelmetIndex].SetActive(false);
 			}
-			this.CurHelmetIndex = num;
+			this.CurHelmetIndex = newIndex;
 			this.helmetsModel_Platform[this.CurHelmetIndex].SetActive(true);
 			if (!this.optimize)
 			{
@@ -830,13 +830,13 @@ public class CharacterSelectView : BaseView
 	{
 		// The mesh prefab and the texture are loaded separately. The texture goes into the first
 		// material of the first SkinnedMeshRenderer found.
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(suit.playerModelMeshLoadPath)) as GameObject;
+		GameObject suitModel = UnityEngine.Object.Instantiate(Resources.Load(suit.playerModelMeshLoadPath)) as GameObject;
 		Texture mainTexture = Resources.Load(suit.suitTextureLoadPath, typeof(Texture)) as Texture;
-		gameObject.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].SetTexture("_MainTex", mainTexture);
+		suitModel.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].SetTexture("_MainTex", mainTexture);
 		// The ragdoll is frozen, so the preview model is driven only by its Animation component.
-		this.DeactiveRagdoll(gameObject.transform);
-		this.PlayIdleAnimationRandom(gameObject);
-		return gameObject;
+		this.DeactiveRagdoll(suitModel.transform);
+		this.PlayIdleAnimationRandom(suitModel);
+		return suitModel;
 	}
 
 	private void PlayIdleAnimationRandom(GameObject target)
@@ -850,11 +850,11 @@ public class CharacterSelectView : BaseView
 		{
 			// Random.Range with ints excludes the maximum, so this picks Idle_01, Idle_02 or
 			// Idle_03. A missing clip is skipped silently.
-			string name = "Idle_" + UnityEngine.Random.Range(1, 4).ToString("00");
-			AnimationClip clip = target.GetComponent<Animation>().GetClip(name);
+			string clipName = "Idle_" + UnityEngine.Random.Range(1, 4).ToString("00");
+			AnimationClip clip = target.GetComponent<Animation>().GetClip(clipName);
 			if (clip != null)
 			{
-				target.GetComponent<Animation>().Play(name);
+				target.GetComponent<Animation>().Play(clipName);
 			}
 		}
 	}
@@ -862,38 +862,38 @@ public class CharacterSelectView : BaseView
 	private GameObject LoadHelmet(Helmet helmet)
 	{
 		GameObject original = Resources.Load(helmet.helmetModelMeshLoadPath) as GameObject;
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
+		GameObject helmetModel = UnityEngine.Object.Instantiate(original) as GameObject;
 		Texture mainTexture = Resources.Load(helmet.helmetTextureLoadPath, typeof(Texture)) as Texture;
 		// Each helmet prefab must have a child named "Helmet" with a renderer, or the texture
 		// cannot be applied.
-		gameObject.transform.Find("Helmet").renderer.materials[0].SetTexture("_MainTex", mainTexture);
-		return gameObject;
+		helmetModel.transform.Find("Helmet").renderer.materials[0].SetTexture("_MainTex", mainTexture);
+		return helmetModel;
 	}
 
 	private GameObject[] LoadAllHelmets()
 	{
-		GameObject[] array = new GameObject[this.helmetsCount];
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] helmets = new GameObject[this.helmetsCount];
+		for (int i = 0; i < helmets.Length; i++)
 		{
-			array[i] = this.LoadHelmet(MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[i]);
-			array[i].SetActive(false);
+			helmets[i] = this.LoadHelmet(MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[i]);
+			helmets[i].SetActive(false);
 		}
-		return array;
+		return helmets;
 	}
 
 	private void DeactiveRagdoll(Transform t)
 	{
 		// Only the hierarchy under the first child is treated as the ragdoll. Rigidbodies become
 		// kinematic and colliders are disabled, so the model neither falls nor collides.
-		Rigidbody[] componentsInChildren = t.GetChild(0).GetComponentsInChildren<Rigidbody>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Rigidbody[] rigidbodies = t.GetChild(0).GetComponentsInChildren<Rigidbody>(true);
+		for (int i = 0; i < rigidbodies.Length; i++)
 		{
-			componentsInChildren[i].isKinematic = true;
+			rigidbodies[i].isKinematic = true;
 		}
-		Collider[] componentsInChildren2 = t.GetChild(0).GetComponentsInChildren<Collider>(true);
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		Collider[] colliders = t.GetChild(0).GetComponentsInChildren<Collider>(true);
+		for (int j = 0; j < colliders.Length; j++)
 		{
-			componentsInChildren2[j].enabled = false;
+			colliders[j].enabled = false;
 		}
 		t.GetComponent<Animation>().enabled = true;
 	}
@@ -920,70 +920,63 @@ public class CharacterSelectView : BaseView
 	{
 		this.SetSuitSelectorBtnState();
 		this.lable_CharacterName.text = "[b][i]" + suit.playerName.ToString();
-		bool flag = MSingleton<PlayerData>.Instance.suitsDictionary.ContainsKey(suit.suitName);
+		bool owned = MSingleton<PlayerData>.Instance.suitsDictionary.ContainsKey(suit.suitName);
 		// The stored value is a 0-based upgrade level, with 0 for an unowned suit. The label shows
 		// one more, e.g. stored 2 → "LV.3/5".
-		int num = (!flag) ? 0 : MSingleton<PlayerData>.Instance.suitsDictionary[suit.suitName];
-		this.lable_CharacterLevel.text = "LV." + (num + 1) + "/5";
+		int level = (!owned) ? 0 : MSingleton<PlayerData>.Instance.suitsDictionary[suit.suitName];
+		this.lable_CharacterLevel.text = "LV." + (level + 1) + "/5";
 		// The last attributes entry is the fully upgraded suit and drives the "upgrade" bars. The
 		// entry at the current level drives the "current" bars.
-		SuitAttributes suitAttributes = suit.suitAttributes[suit.suitAttributes.Length - 1];
-		SuitAttributes suitAttributes2 = suit.suitAttributes[num];
-		if (flag)
+		SuitAttributes maxAttributes = suit.suitAttributes[suit.suitAttributes.Length - 1];
+		SuitAttributes currentAttributes = suit.suitAttributes[level];
+		if (owned)
 		{
 			this.btn_SuitPriceCoin.gameObject.SetActive(false);
 			this.btn_SuitPriceSuperCoin.gameObject.SetActive(false);
 			// At the last level the upgrade button is hidden. Otherwise it shows the cost of going
 			// from the current level to the next.
-			if (num == suit.suitAttributes.Length - 1)
+			if (level == suit.suitAttributes.Length - 1)
 			{
 				this.btn_SuitUpgrade.gameObject.SetActive(false);
 			}
 			else
 			{
 				this.btn_SuitUpgrade.gameObject.SetActive(true);
-				UILabel componentInChildren = this.btn_SuitUpgrade.transform.Find("Label_Price").GetComponentInChildren<UILabel>();
-				componentInChildren.text = "[b] " + suitAttributes2.upgradeCoinCost;
+				UILabel upgradePriceLabel = this.btn_SuitUpgrade.transform.Find("Label_Price").GetComponentInChildren<UILabel>();
+				upgradePriceLabel.text = "[b] " + currentAttributes.upgradeCoinCost;
 			}
 		}
 		else
 		{
 			this.btn_SuitUpgrade.gameObject.SetActive(false);
 			this.btn_SuitPriceCoin.gameObject.SetActive(true);
-			UILabel componentInChildren2 = this.btn_SuitPriceCoin.transform.Find("CoinPrice").GetComponentInChildren<UILabel>();
-			UISprite componentInChildren3 = this.btn_SuitPriceCoin.transform.Find("Sprite").GetComponentInChildren<UISprite>();
-			componentInChildren2.text = "[b]" + suit.coinPrice.ToString();
+			UILabel coinPriceLabel = this.btn_SuitPriceCoin.transform.Find("CoinPrice").GetComponentInChildren<UILabel>();
+			UISprite coinIcon = this.btn_SuitPriceCoin.transform.Find("Sprite").GetComponentInChildren<UISprite>();
+			coinPriceLabel.text = "[b]" + suit.coinPrice.ToString();
 			// The price label and currency icon are placed around the centre. With an icon 40 wide
 			// and a label 60 wide, the label sits at x = 20 and the icon at x = -30.
-			componentInChildren2.transform.localPosition = new Vector3((float)(componentInChildren3.width / 2), 3f, 0f);
-			componentInChildren3.transform.localPosition = new Vector3((float)(-componentInChildren2.width / 2), 3f, 0f);
+			coinPriceLabel.transform.localPosition = new Vector3(coinIcon.width / 2, 3f, 0f);
+			coinIcon.transform.localPosition = new Vector3(-coinPriceLabel.width / 2, 3f, 0f);
 			this.btn_SuitPriceSuperCoin.gameObject.SetActive(true);
-			UILabel componentInChildren4 = this.btn_SuitPriceSuperCoin.transform.Find("DollarPrice").GetComponentInChildren<UILabel>();
-			UISprite componentInChildren5 = this.btn_SuitPriceSuperCoin.transform.Find("Sprite").GetComponentInChildren<UISprite>();
-			componentInChildren4.text = "[b]" + suit.superCoinPrice.ToString();
-			componentInChildren4.transform.localPosition = new Vector3((float)(componentInChildren5.width / 2), 3f, 0f);
-			componentInChildren5.transform.localPosition = new Vector3((float)(-componentInChildren4.width / 2), 2f, 0f);
+			UILabel diamondPriceLabel = this.btn_SuitPriceSuperCoin.transform.Find("DollarPrice").GetComponentInChildren<UILabel>();
+			UISprite diamondIcon = this.btn_SuitPriceSuperCoin.transform.Find("Sprite").GetComponentInChildren<UISprite>();
+			diamondPriceLabel.text = "[b]" + suit.superCoinPrice.ToString();
+			diamondPriceLabel.transform.localPosition = new Vector3(diamondIcon.width / 2, 3f, 0f);
+			diamondIcon.transform.localPosition = new Vector3(-diamondPriceLabel.width / 2, 2f, 0f);
 		}
 		// Attributes are scaled to a 0..1 bar fraction: speed by 20, diving by 50, yaw by 0.009. A
 		// maxNormalPower of 10 gives half the full bar width.
-		float targetValue = suitAttributes.maxNormalPower / 20f;
-		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxSpeed, targetValue);
-		float targetValue2 = suitAttributes2.maxNormalPower / 20f;
-		this.DoWidthAnimation(this.Sprite_SuitCurrentMaxSpeed, targetValue2);
-		float targetValue3 = suitAttributes.maxDivingPower / 50f;
-		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxAcceleration, targetValue3);
-		float targetValue4 = suitAttributes2.maxDivingPower / 50f;
-		this.DoWidthAnimation(this.sprite_SuitCurrentMaxacceleration, targetValue4);
-		float targetValue5 = suitAttributes.yawEffect / 0.009f;
-		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxControlAbility, targetValue5);
-		float targetValue6 = suitAttributes2.yawEffect / 0.009f;
-		this.DoWidthAnimation(this.sprite_SuitCurrentMaxControlAbility, targetValue6);
+		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxSpeed, maxAttributes.maxNormalPower / Consts.SpeedLimitedValue);
+		this.DoWidthAnimation(this.Sprite_SuitCurrentMaxSpeed, currentAttributes.maxNormalPower / Consts.SpeedLimitedValue);
+		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxAcceleration, maxAttributes.maxDivingPower / Consts.AccelerationLimitedValue);
+		this.DoWidthAnimation(this.sprite_SuitCurrentMaxacceleration, currentAttributes.maxDivingPower / Consts.AccelerationLimitedValue);
+		this.DoWidthAnimation(this.sprite_SuitUpgradeMaxControlAbility, maxAttributes.yawEffect / Consts.ControllerAbilityLimitedValue);
+		this.DoWidthAnimation(this.sprite_SuitCurrentMaxControlAbility, currentAttributes.yawEffect / Consts.ControllerAbilityLimitedValue);
 	}
 
 	public void OnHelmetAbilityPress(GameObject ability, bool isPressed)
 	{
-		string name = ability.name;
-		switch (name)
+		switch (ability.name)
 		{
 		case "0":
 			// Pressing opens a bubble only if it is hidden, and releasing closes it only if it is
@@ -1046,7 +1039,7 @@ public class CharacterSelectView : BaseView
 	private void DisplayHelmetAttribute(Helmet helmet)
 	{
 		this.SetHelmetSelectorBtnState();
-		bool flag = MSingleton<PlayerData>.Instance.helmets.Contains(helmet.helmetName);
+		bool owned = MSingleton<PlayerData>.Instance.helmets.Contains(helmet.helmetName);
 		this.label_helmetName.text = "[5fe3ff]" + helmet.nameForShow;
 		// A single ability uses slot 00. Two abilities use slots 01 and 02 and hide slot 00.
 		if (helmet.helmetAbilities.Length == 1)
@@ -1056,9 +1049,9 @@ public class CharacterSelectView : BaseView
 			this.sprite_HelmetAbility02.gameObject.SetActive(false);
 			// Ability levels are shown as "n/2", e.g. level 1 → "1/2".
 			this.sprite_HelmetAbility00.transform.Find("label_levelValue").GetComponent<UILabel>().text = helmet.helmetAbilities[0].level + "/2";
-			UISprite component = this.sprite_HelmetAbility00.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
-			component.spriteName = helmet.helmetAbilities[0].helmetAbilitySpriteName;
-			component.MakePixelPerfect();
+			UISprite abilityIcon = this.sprite_HelmetAbility00.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
+			abilityIcon.spriteName = helmet.helmetAbilities[0].helmetAbilitySpriteName;
+			abilityIcon.MakePixelPerfect();
 		}
 		else
 		{
@@ -1067,14 +1060,14 @@ public class CharacterSelectView : BaseView
 			this.sprite_HelmetAbility02.gameObject.SetActive(true);
 			this.sprite_HelmetAbility01.transform.Find("label_levelValue").GetComponentInChildren<UILabel>().text = helmet.helmetAbilities[0].level + "/2";
 			this.sprite_HelmetAbility02.transform.Find("label_levelValue").GetComponentInChildren<UILabel>().text = helmet.helmetAbilities[1].level + "/2";
-			UISprite component2 = this.sprite_HelmetAbility01.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
-			component2.spriteName = helmet.helmetAbilities[0].helmetAbilitySpriteName;
-			component2.MakePixelPerfect();
-			UISprite component3 = this.sprite_HelmetAbility02.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
-			component3.spriteName = helmet.helmetAbilities[1].helmetAbilitySpriteName;
-			component3.MakePixelPerfect();
+			UISprite firstAbilityIcon = this.sprite_HelmetAbility01.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
+			firstAbilityIcon.spriteName = helmet.helmetAbilities[0].helmetAbilitySpriteName;
+			firstAbilityIcon.MakePixelPerfect();
+			UISprite secondAbilityIcon = this.sprite_HelmetAbility02.transform.Find("sprite_abilityIcon").GetComponent<UISprite>();
+			secondAbilityIcon.spriteName = helmet.helmetAbilities[1].helmetAbilitySpriteName;
+			secondAbilityIcon.MakePixelPerfect();
 		}
-		if (flag)
+		if (owned)
 		{
 			this.btn_HelmetPriceCoin.gameObject.SetActive(false);
 			this.btn_HelmetPriceSuperCoin.gameObject.SetActive(false);
@@ -1082,24 +1075,24 @@ public class CharacterSelectView : BaseView
 		else
 		{
 			this.btn_HelmetPriceCoin.gameObject.SetActive(true);
-			UILabel component4 = this.btn_HelmetPriceCoin.transform.Find("CoinPrice").GetComponent<UILabel>();
-			UISprite component5 = this.btn_HelmetPriceCoin.transform.Find("Sprite").GetComponent<UISprite>();
-			component4.text = "[b]" + helmet.coinPrice.ToString();
-			component4.transform.localPosition = new Vector3((float)(component5.width / 2), 3f, 0f);
-			component5.transform.localPosition = new Vector3((float)(-component4.width / 2), 3f, 0f);
+			UILabel coinPriceLabel = this.btn_HelmetPriceCoin.transform.Find("CoinPrice").GetComponent<UILabel>();
+			UISprite coinIcon = this.btn_HelmetPriceCoin.transform.Find("Sprite").GetComponent<UISprite>();
+			coinPriceLabel.text = "[b]" + helmet.coinPrice.ToString();
+			coinPriceLabel.transform.localPosition = new Vector3(coinIcon.width / 2, 3f, 0f);
+			coinIcon.transform.localPosition = new Vector3(-coinPriceLabel.width / 2, 3f, 0f);
 			this.btn_HelmetPriceSuperCoin.gameObject.SetActive(true);
-			UILabel component6 = this.btn_HelmetPriceSuperCoin.transform.Find("DiamondPrice").GetComponent<UILabel>();
-			UISprite component7 = this.btn_HelmetPriceSuperCoin.transform.Find("Sprite").GetComponent<UISprite>();
-			component6.text = "[b]" + helmet.superCoinPrice.ToString();
-			component6.transform.localPosition = new Vector3((float)(component7.width / 2), 3f, 0f);
-			component7.transform.localPosition = new Vector3((float)(-component6.width / 2), 2f, 0f);
+			UILabel diamondPriceLabel = this.btn_HelmetPriceSuperCoin.transform.Find("DiamondPrice").GetComponent<UILabel>();
+			UISprite diamondIcon = this.btn_HelmetPriceSuperCoin.transform.Find("Sprite").GetComponent<UISprite>();
+			diamondPriceLabel.text = "[b]" + helmet.superCoinPrice.ToString();
+			diamondPriceLabel.transform.localPosition = new Vector3(diamondIcon.width / 2, 3f, 0f);
+			diamondIcon.transform.localPosition = new Vector3(-diamondPriceLabel.width / 2, 2f, 0f);
 		}
 	}
 
 	private void DisplayHandTrailAttribute(HandTrail handtrail, bool generateNew)
 	{
 		this.SetHandTrailSelectorBtnState();
-		bool flag = MSingleton<PlayerData>.Instance.handTrails.Contains(handtrail.handTrailName);
+		bool owned = MSingleton<PlayerData>.Instance.handTrails.Contains(handtrail.handTrailName);
 		// The trail models are rebuilt only when asked, and never in optimize mode, because that
 		// mode has no TV model to attach them to.
 		if (!this.optimize && generateNew)
@@ -1107,7 +1100,7 @@ public class CharacterSelectView : BaseView
 			this.GenerateNewHandTrail(handtrail);
 		}
 		this.sprite_HandTrail.spriteName = handtrail.handTrailSpriteName;
-		if (flag)
+		if (owned)
 		{
 			this.btn_HandtrailPriceCoin.gameObject.SetActive(false);
 			this.btn_HandtrailPriceSuperCoin.gameObject.SetActive(false);
@@ -1115,21 +1108,21 @@ public class CharacterSelectView : BaseView
 		else
 		{
 			this.btn_HandtrailPriceCoin.gameObject.SetActive(true);
-			UILabel component = this.btn_HandtrailPriceCoin.transform.Find("CoinPrice").GetComponent<UILabel>();
-			UISprite component2 = this.btn_HandtrailPriceCoin.transform.Find("Sprite").GetComponent<UISprite>();
-			component.text = "[b]" + handtrail.coinPrice.ToString();
-			component.transform.localPosition = new Vector3((float)(component2.width / 2), 3f, 0f);
-			component2.transform.localPosition = new Vector3((float)(-component.width / 2), 3f, 0f);
+			UILabel coinPriceLabel = this.btn_HandtrailPriceCoin.transform.Find("CoinPrice").GetComponent<UILabel>();
+			UISprite coinIcon = this.btn_HandtrailPriceCoin.transform.Find("Sprite").GetComponent<UISprite>();
+			coinPriceLabel.text = "[b]" + handtrail.coinPrice.ToString();
+			coinPriceLabel.transform.localPosition = new Vector3(coinIcon.width / 2, 3f, 0f);
+			coinIcon.transform.localPosition = new Vector3(-coinPriceLabel.width / 2, 3f, 0f);
 			this.btn_HandtrailPriceSuperCoin.gameObject.SetActive(true);
-			UILabel component3 = this.btn_HandtrailPriceSuperCoin.transform.Find("DiamondPrice").GetComponent<UILabel>();
-			UISprite component4 = this.btn_HandtrailPriceSuperCoin.transform.Find("Sprite").GetComponent<UISprite>();
-			component3.text = "[b]" + handtrail.superCoinPrice.ToString();
-			component3.transform.localPosition = new Vector3((float)(component4.width / 2), 3f, 0f);
-			component4.transform.localPosition = new Vector3((float)(-component3.width / 2), 2f, 0f);
+			UILabel diamondPriceLabel = this.btn_HandtrailPriceSuperCoin.transform.Find("DiamondPrice").GetComponent<UILabel>();
+			UISprite diamondIcon = this.btn_HandtrailPriceSuperCoin.transform.Find("Sprite").GetComponent<UISprite>();
+			diamondPriceLabel.text = "[b]" + handtrail.superCoinPrice.ToString();
+			diamondPriceLabel.transform.localPosition = new Vector3(diamondIcon.width / 2, 3f, 0f);
+			diamondIcon.transform.localPosition = new Vector3(-diamondPriceLabel.width / 2, 2f, 0f);
 		}
 	}
 
-	private void GenerateNewHandTrail(HandTrail h)
+	private void GenerateNewHandTrail(HandTrail handTrail)
 	{
 		// The old trails are destroyed right away, so the new ones are the only ones under the
 		// foot holders in the same frame.
@@ -1137,7 +1130,7 @@ public class CharacterSelectView : BaseView
 		{
 			UnityEngine.Object.DestroyImmediate(this.handTrailLeft);
 		}
-		this.handTrailLeft = (UnityEngine.Object.Instantiate(Resources.Load(h.loadPath01)) as GameObject);
+		this.handTrailLeft = (UnityEngine.Object.Instantiate(Resources.Load(handTrail.loadPath01)) as GameObject);
 		this.handTrailLeft.transform.parent = this.suitModel_TV.transform.Find("Bip001/Bip001 Pelvis/Bip001 L Thigh/Bip001 L Calf/Bip001 L Foot/FootTrailHolder");
 		this.handTrailLeft.transform.localPosition = Vector3.zero;
 		this.handTrailLeft.transform.localRotation = Quaternion.identity;
@@ -1145,7 +1138,7 @@ public class CharacterSelectView : BaseView
 		{
 			UnityEngine.Object.DestroyImmediate(this.handTrailRight);
 		}
-		this.handTrailRight = (UnityEngine.Object.Instantiate(Resources.Load(h.loadPath01)) as GameObject);
+		this.handTrailRight = (UnityEngine.Object.Instantiate(Resources.Load(handTrail.loadPath01)) as GameObject);
 		this.handTrailRight.transform.parent = this.suitModel_TV.transform.Find("Bip001/Bip001 Pelvis/Bip001 R Thigh/Bip001 R Calf/Bip001 R Foot/FootTrailHolder");
 		this.handTrailRight.transform.localPosition = Vector3.zero;
 		this.handTrailRight.transform.localRotation = Quaternion.identity;
@@ -1153,20 +1146,18 @@ public class CharacterSelectView : BaseView
 
 	private void DoWidthAnimation(UISprite sprite, float targetValue)
 	{
-		float num = (float)sprite.width;
+		float currentWidth = sprite.width;
 		// The tween time grows with the change. A bar 100 wide, with a full width of 200, moving
 		// to 1.0 takes |0.5 − 1| × 2 = 1 s. A bar already at its target gets zero time.
-		float f = Mathf.Abs(num / (float)this.sprite_SuitLimitedMaxSpeed.width - targetValue);
-		TweenWidth.Begin(sprite, f * 2f, (int)(targetValue * (float)this.sprite_SuitLimitedMaxSpeed.width));
+		float fractionChange = Mathf.Abs(currentWidth / this.sprite_SuitLimitedMaxSpeed.width - targetValue);
+		TweenWidth.Begin(sprite, fractionChange * 2f, (int)(targetValue * this.sprite_SuitLimitedMaxSpeed.width));
 	}
 
 	public void OnBuyBtnCoinClick()
 	{
 		// The active toggle in NGUI group 2 decides which category is bought, so the toggle object
 		// names must match these cases.
-		GameObject activeToggle = UIToggle.GetActiveToggle(2).gameObject;
-		string name = activeToggle.name;
-		switch (name)
+		switch (UIToggle.GetActiveToggle(2).gameObject.name)
 		{
 		case "Toggle_HandTrail":
 		{
@@ -1262,9 +1253,7 @@ public class CharacterSelectView : BaseView
 
 	public void OnBuyBtnSuperCoinClick()
 	{
-		GameObject activeToggle = UIToggle.GetActiveToggle(2).gameObject;
-		string name = activeToggle.name;
-		switch (name)
+		switch (UIToggle.GetActiveToggle(2).gameObject.name)
 		{
 		case "Toggle_HandTrail":
 		{
@@ -1362,8 +1351,8 @@ public class CharacterSelectView : BaseView
 
 	private void ShowCoinHint(int lackOfMoney)
 	{
-		string text = Consts.CoinHintTitle;
-		int num = 5;
+		string title = Consts.CoinHintTitle;
+		int packIndex = 5;
 		// Coin packs occupy Platform indices 0..5. The first pack that covers the shortfall is
 		// offered, falling back to pack 5. For example, missing 150 picks the first pack with at
 		// least 150.
@@ -1371,18 +1360,18 @@ public class CharacterSelectView : BaseView
 		{
 			if (Platform.coinCount[i] >= lackOfMoney)
 			{
-				num = i;
+				packIndex = i;
 				break;
 			}
 		}
-		string infoContent = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", new object[]
+		string infoContent = string.Format(Consts.HintContent, new object[]
 		{
 			lackOfMoney,
 			"coins",
-			Platform.coinCount[num],
-			Platform.prices[num]
+			Platform.coinCount[packIndex],
+			Platform.prices[packIndex]
 		});
-		MSingleton<ContextManager>.Instance.Push(new HintWindowContext(text, infoContent, true, delegate
+		MSingleton<ContextManager>.Instance.Push(new HintWindowContext(title, infoContent, true, delegate
 		{
 			MSingleton<ContextManager>.Instance.Push(new StoreMenuContext(true));
 		}));
@@ -1390,25 +1379,25 @@ public class CharacterSelectView : BaseView
 
 	private void ShowSuperCoinHint(int lackOfMoney)
 	{
-		string text = "Not enough diamonds!";
-		int num = 11;
+		string title = Consts.SuperCoinHintTitle;
+		int packIndex = 11;
 		// Diamond packs occupy indices 6..11, chosen the same way with pack 11 as the fallback.
 		for (int i = 6; i <= 11; i++)
 		{
 			if (Platform.coinCount[i] >= lackOfMoney)
 			{
-				num = i;
+				packIndex = i;
 				break;
 			}
 		}
-		string infoContent = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", new object[]
+		string infoContent = string.Format(Consts.HintContent, new object[]
 		{
 			lackOfMoney,
 			"diamonds",
-			Platform.coinCount[num],
-			Platform.prices[num]
+			Platform.coinCount[packIndex],
+			Platform.prices[packIndex]
 		});
-		MSingleton<ContextManager>.Instance.Push(new HintWindowContext(text, infoContent, true, delegate
+		MSingleton<ContextManager>.Instance.Push(new HintWindowContext(title, infoContent, true, delegate
 		{
 			MSingleton<ContextManager>.Instance.Push(new StoreMenuContext(false));
 		}));
@@ -1419,12 +1408,12 @@ public class CharacterSelectView : BaseView
 		Suit suit = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.suitDatabase[this.CurSuitIndex];
 		// Only reachable for owned suits, since the button is shown only then. The cost comes from
 		// the entry at the current level.
-		int num = MSingleton<PlayerData>.Instance.suitsDictionary[suit.suitName];
-		if (suit.suitAttributes[num].upgradeCoinCost <= MSingleton<PlayerData>.Instance.Coins)
+		int level = MSingleton<PlayerData>.Instance.suitsDictionary[suit.suitName];
+		if (suit.suitAttributes[level].upgradeCoinCost <= MSingleton<PlayerData>.Instance.Coins)
 		{
-			MSingleton<FlurryAnalysis>.Instance.UpgradeSuitEvent(suit.suitName + "--" + (num + 1));
+			MSingleton<FlurryAnalysis>.Instance.UpgradeSuitEvent(suit.suitName + "--" + (level + 1));
 			AudioManager.Instance.PlayBtnClickAndUpgrade();
-			MSingleton<PlayerData>.Instance.Coins -= suit.suitAttributes[num].upgradeCoinCost;
+			MSingleton<PlayerData>.Instance.Coins -= suit.suitAttributes[level].upgradeCoinCost;
 			// The level is raised after the coins are taken and before saving.
 			// DisplaySuitAttribute then hides the button once the last level is reached.
 			MSingleton<PlayerData>.Instance.suitsDictionary[suit.suitName]++;
@@ -1436,7 +1425,7 @@ public class CharacterSelectView : BaseView
 		else
 		{
 			this.btn_SuitUpgrade.transform.DOShakeScale(0.2f, 0.3f, 10, 90f, true);
-			this.ShowCoinHint(suit.suitAttributes[num].upgradeCoinCost - MSingleton<PlayerData>.Instance.Coins);
+			this.ShowCoinHint(suit.suitAttributes[level].upgradeCoinCost - MSingleton<PlayerData>.Instance.Coins);
 			AudioManager.Instance.PlayBtnClick();
 		}
 	}

@@ -99,13 +99,13 @@ public class GameHUDView : BaseView
             switch (abilities[i].helmetAbilityType)
             {
                 case HelmetAbilityType.AddAccelerateDuration:
-                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingAccelerateDuration(abilities[i].value + 2);
+                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingAccelerateDuration(abilities[i].value + Consts.AccelerateRingBaseDuration);
                     break;
                 case HelmetAbilityType.AddRemainTime:
-                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingTime(abilities[i].value + 2);
+                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingTime(abilities[i].value + Consts.TimeRingBaseTime);
                     break;
                 case HelmetAbilityType.AddScore:
-                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingScore((int)(abilities[i].value * 100));
+                    m_gameSceneManager.player.GetComponent<CharCollisionCtrl>().SetRingScore((int)(abilities[i].value * Consts.ScoreRingBaseScore));
                     break;
 
             }
@@ -662,14 +662,14 @@ public class GameHUDView : BaseView
     /// Uses realtimeSinceStartup because every guide sets Time.timeScale to 0. A scaled clock would
     /// never reach targetTime while the game is frozen.
     /// </summary>
-    private void StartTiming(float d, System.Action ac)
+    private void StartTiming(float delay, System.Action callback)
     {
         timer = Time.realtimeSinceStartup;
-        targetTime = timer + d;
+        targetTime = timer + delay;
         isTiming = true;
         // Only one pending callback exists. Starting a new timing replaces any earlier one before
         // it fires.
-        onTimingComplete = ac;
+        onTimingComplete = callback;
     }
     private void Update()
     {
@@ -813,21 +813,21 @@ public class GameHUDView : BaseView
                     // The ordinal names the place counting from the end, taken from the number of
                     // racers still in, so with 6 left the tip reads "6th is about to be
                     // eliminated". Text is only set when at least one racer remains.
-                    int i = m_gameSceneManager.remainCharacterCount;
+                    int remainCount = m_gameSceneManager.remainCharacterCount;
                     string nth = string.Empty;
-                    if (i >= 1)
+                    if (remainCount >= 1)
                     {
-                        if (i == 2)
+                        if (remainCount == 2)
                         {
                             nth = "2nd";
                         }
-                        else if (i == 3)
+                        else if (remainCount == 3)
                         {
                             nth = "3rd";
                         }
                         else
                         {
-                            nth = i + "th";
+                            nth = remainCount + "th";
                         }
                         nth += " is about to be eliminated";
                         lable_EliminateTip.text = "[b][i]" + nth;
