@@ -133,25 +133,25 @@ public class FinishMenuView : BaseView {
             sprite_Stars[i].gameObject.SetActive( false );
         }
 
-        var sequence2 = DOTween.Sequence();
+        var starSequence = DOTween.Sequence();
 
         // The indices here are fixed, so sprite_Stars must hold at least three entries.
         sprite_Stars[0].transform.localScale = Vector3.zero;
         sprite_Stars[0].gameObject.SetActive( true );
         var starElem1 = sprite_Stars[0].transform.DOScale( Vector3.one, .3f );
-        sequence2.Append( starElem1 );
+        starSequence.Append( starElem1 );
 
         sprite_Stars[1].transform.localScale = Vector3.zero;
         sprite_Stars[1].gameObject.SetActive( true );
         var starElem2 = sprite_Stars[1].transform.DOScale( Vector3.one, .3f );
-        sequence2.Append( starElem2 );
+        starSequence.Append( starElem2 );
 
         sprite_Stars[2].transform.localScale = Vector3.zero;
         sprite_Stars[2].gameObject.SetActive( true );
         var starElem3 = sprite_Stars[2].transform.DOScale( Vector3.one, .3f );
-        sequence2.Append( starElem3 );
+        starSequence.Append( starElem3 );
 
-        sequence.Append( sequence2 );
+        sequence.Append( starSequence );
 
         sequence.OnComplete( () => {
 

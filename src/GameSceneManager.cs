@@ -419,10 +419,10 @@ public class GameSceneManager : BaseSceneManager
                         }
                         break;
                     case "GameHUDView":
-                        GameObject pauseBtn = MSingleton<UIManager>.Instance.GetSingleUI(UIType.GameHUD);
-                        if (pauseBtn != null)
+                        GameObject gameHUD = MSingleton<UIManager>.Instance.GetSingleUI(UIType.GameHUD);
+                        if (gameHUD != null)
                         {
-                            pauseBtn.GetComponent<GameHUDView>().OnPauseBtnClick();
+                            gameHUD.GetComponent<GameHUDView>().OnPauseBtnClick();
                         }
                         break;
                     case "OptionMenuView":
@@ -532,8 +532,8 @@ public class GameSceneManager : BaseSceneManager
             // further down.
             MSingleton<PlayerData>.Instance.passRingNumber += player.ringNumbers;
             MSingleton<PlayerData>.Instance.Save();
-            UIType currentBaseContext = MSingleton<ContextManager>.Instance.PeekOrNull().ViewType;
-            if (currentBaseContext.Name == UIType.GameHUD.Name)
+            UIType currentViewType = MSingleton<ContextManager>.Instance.PeekOrNull().ViewType;
+            if (currentViewType.Name == UIType.GameHUD.Name)
             {
                 MSingleton<ContextManager>.Instance.Pop(); //弹出战斗场景
             }

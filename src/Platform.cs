@@ -396,16 +396,16 @@ public class Platform : MonoBehaviour
 
     public static int GetBonusCount()
     {
-        long serverDay =  GetServerTime();
-        if(serverDay <= 0){
+        long serverTime =  GetServerTime();
+        if(serverTime <= 0){
             return -1;
         }
-        long localDay = 0;
-        if(!long.TryParse(bonusTime, out localDay)){
-            localDay = serverDay;
+        long lastBonusTime = 0;
+        if(!long.TryParse(bonusTime, out lastBonusTime)){
+            lastBonusTime = serverTime;
         }
-        long days = (serverDay / XDAY) - (localDay / XDAY);
-        Debug.Log("days: "+localDay + "  "+serverDay+"  "+days + "   " + bonusCount);
+        long days = (serverTime / XDAY) - (lastBonusTime / XDAY);
+        Debug.Log("days: "+lastBonusTime + "  "+serverTime+"  "+days + "   " + bonusCount);
         if(bonusCount == -1){ //first play get a bonus
             return 0;
         }
@@ -419,19 +419,19 @@ public class Platform : MonoBehaviour
     public static void SetBonusCount()
     {
         Debug.Log("SetBonusCount----------------------------------");
-        long serverDay = GetServerTime();
-        if(serverDay <= 0){
+        long serverTime = GetServerTime();
+        if(serverTime <= 0){
             return;
         }
-        long localDay = 0;
-        if(!long.TryParse(bonusTime, out localDay)){
-            localDay = serverDay;
+        long lastBonusTime = 0;
+        if(!long.TryParse(bonusTime, out lastBonusTime)){
+            lastBonusTime = serverTime;
         }
-        long days = (serverDay / XDAY) - (localDay / XDAY);
-        Debug.Log("days: "+localDay + "  "+serverDay+"  "+days);
+        long days = (serverTime / XDAY) - (lastBonusTime / XDAY);
+        Debug.Log("days: "+lastBonusTime + "  "+serverTime+"  "+days);
         if(bonusCount == -1){ //first play get a bonus
             bonusCount = 0;
-            bonusTime = serverDay.ToString();
+            bonusTime = serverTime.ToString();
             PlayerPrefs.SetInt("BonusCount", bonusCount);
             PlayerPrefs.SetString("BonusTime", bonusTime);
             return;
@@ -439,7 +439,7 @@ public class Platform : MonoBehaviour
 
         if(days > 0){//first enter this day
             bonusCount ++;
-            bonusTime = serverDay.ToString();
+            bonusTime = serverTime.ToString();
             PlayerPrefs.SetInt("BonusCount", bonusCount);
             PlayerPrefs.SetString("BonusTime", bonusTime);
         }

@@ -342,8 +342,8 @@ public class PlayerController : BaseController {
 		m_followTrackingCamera = Camera.main.GetComponent<FollowTrackingCamera>();
 
 		//initialize player's ability
-		int res = MSingleton<PlayerData>.Instance.suitsDictionary[MSingleton<PlayerData>.Instance.usedSuit];
-		SuitAttributes attri = MSingleton<PlayerSelectedInfo>.Instance.SelectedSuit.suitAttributes[res];
+		int suitLevel = MSingleton<PlayerData>.Instance.suitsDictionary[MSingleton<PlayerData>.Instance.usedSuit];
+		SuitAttributes attri = MSingleton<PlayerSelectedInfo>.Instance.SelectedSuit.suitAttributes[suitLevel];
 		maxNormalPower = attri.maxNormalPower;
 		maxDivingPower = attri.maxDivingPower;
 		float yawEffect = attri.yawEffect;
