@@ -146,22 +146,22 @@ public class FollowTrackingCamera : MonoBehaviour
 
     private void CameraFollow()
     {
-        Quaternion quaternion = Quaternion.Euler(new Vector3(((m_averageAngularVelocity.x * m_maxBankOffset.x)), (-m_averageAngularVelocity.z * m_maxBankOffset.y), (-m_averageAngularVelocity.y * m_maxBankOffset.z)));
+        Quaternion bankRotation = Quaternion.Euler(new Vector3(((m_averageAngularVelocity.x * m_maxBankOffset.x)), (-m_averageAngularVelocity.z * m_maxBankOffset.y), (-m_averageAngularVelocity.y * m_maxBankOffset.z)));
         
 		float speedForwardComponent = 0.5f;
 		
-        Vector3 vector = quaternion * (m_player.transform.TransformDirection(Vector3.forward));
-        Vector3 normalized = m_player.rigidbody.velocity.normalized;
+        Vector3 bankedForward = bankRotation * (m_player.transform.TransformDirection(Vector3.forward));
+        Vector3 travelDirection = m_player.rigidbody.velocity.normalized;
         // The camera aims halfway between the banked nose direction and the actual travel
         // direction, so drifting shows in the framing.
-        Vector3 look = Vector3.Lerp(vector, normalized, speedForwardComponent);
+        Vector3 look = Vector3.Lerp(bankedForward, travelDirection, speedForwardComponent);
 
-        Quaternion quaternion3 = (Quaternion.LookRotation(look) * m_rotationKeyOffset);
-        Quaternion quaternion4 = Quaternion.Lerp(transform.rotation, quaternion3, Time.deltaTime * m_rotationSpeed);
+        Quaternion targetRotation = (Quaternion.LookRotation(look) * m_rotationKeyOffset);
+        Quaternion smoothedRotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime * m_rotationSpeed);
         // Averaged acceleration pushes the look point backwards by half its size (3/6), so the
         // camera lags behind surges of speed.
-        Vector3 vector5 = (-m_averageAcceleration * 3.0f) / 6.0f;
-        Vector3 vector6 = ((m_player.transform.position + vector5) + (m_player.transform.up * 0.8f));
+        Vector3 accelerationLag = (-m_averageAcceleration * 3.0f) / 6.0f;
+        Vector3 lookTarget = ((m_player.transform.position + accelerationLag) + (m_player.transform.up * 0.8f));
 
         //视角远近
         if (m_player.VerticalInput < 0f)
@@ -174,25 +174,25 @@ public class FollowTrackingCamera : MonoBehaviour
         }
 
 
-        Vector3 vector3 = vector6 + (quaternion4 * new Vector3(0.0f, 0.0f, -offset));
+        Vector3 cameraPosition = lookTarget + (smoothedRotation * new Vector3(0.0f, 0.0f, -offset));
 
         // We created a base offset from the look target such that the camera is staring form behind it. Take the look rotation and add this offset on.
-        Quaternion quaternion5 = Quaternion.identity;
+        Quaternion shakeRotation = Quaternion.identity;
 
 
         if (m_Shake)
         {
-            float sp = m_player.rigidbody.velocity.magnitude / 120f;
+            float speedFactor = m_player.rigidbody.velocity.magnitude / 120f;
             m_ShakeFactor = 0.00004f;
             // Shake grows with speed (velocity/120), with low height below 80 and with angular
             // speed. At 120 speed, height 0 and angular speed 0, the blend factor is about 0.004.
             m_ShakeFactor += (80 - Mathf.Clamp(m_player.Height, 0, 80)) * 0.00005f;
             m_ShakeFactor += m_player.angularSpeed * 0.0009f;
-            quaternion5 = Quaternion.Lerp(Quaternion.identity, Random.rotation, m_ShakeAmount * m_ShakeFactor * sp);
+            shakeRotation = Quaternion.Lerp(Quaternion.identity, Random.rotation, m_ShakeAmount * m_ShakeFactor * speedFactor);
         }
 
-		transform.rotation = quaternion4 * quaternion5;
-        transform.position = vector3;
+		transform.rotation = smoothedRotation * shakeRotation;
+        transform.position = cameraPosition;
 
         
     }
@@ -314,7 +314,6 @@ public class FollowTrackingCamera : MonoBehaviour
 
     private Vector3 PerlinCameraShake()
     {
-        Vector3 result = new Vector3();
-        return result;
+        return new Vector3();
     }
 }

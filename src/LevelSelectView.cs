@@ -187,18 +187,18 @@ public class LevelSelectView : BaseView {
 			go.name = i.ToString();
 			go.transform.parent = grid_levels.transform;
 			go.transform.localScale = Vector3.one;
-			string path = string.Empty;
+			string spritePrefix = string.Empty;
 
 			switch(terrainIndex){
-			case 1: path = "g"; break;
-			case 2: path = "s"; break;
-			case 3: path = "v"; break;
+			case 1: spritePrefix = "g"; break;
+			case 2: spritePrefix = "s"; break;
+			case 3: spritePrefix = "v"; break;
 			default: break;
 			}
 
 			// The card art cycles through four sprites per terrain. For example, on terrain 2 the
 			// sixth card (i = 5) uses "s2".
-			go.GetComponent<UISprite>().spriteName = path + (i%4 + 1);
+			go.GetComponent<UISprite>().spriteName = spritePrefix + (i%4 + 1);
 		}
 
 		StartCoroutine(InitCenterOnChild());
@@ -274,15 +274,15 @@ public class LevelSelectView : BaseView {
 			int moreDiamonds = level.unlockSuperCoinPrice - PlayerData.Instance.SuperCoins;
 			// This picks the first store pack from indexes 6 to 11 whose coin count covers the
 			// shortfall. If none is large enough, it falls back to pack 11.
-			int btn = 11;
+			int packIndex = 11;
 			for(int i= 6 ; i <= 11 ; i++){
 				if(Platform.coinCount[i] >= moreDiamonds){
-					btn = i;
+					packIndex = i;
 					break;
 				}
 			}
 			
-			string content = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", moreDiamonds, "diamonds", Platform.coinCount[btn], Platform.prices[btn]);
+			string content = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", moreDiamonds, "diamonds", Platform.coinCount[packIndex], Platform.prices[packIndex]);
 			btn_Unlock.transform.DOShakeScale (0.2f, 0.3f,10, 90,true);
 			ContextManager.Instance.Push(new HintWindowContext("Not enough diamonds!", content, true, delegate() {
 				ContextManager.Instance.Push(new StoreMenuContext(false));
@@ -356,17 +356,17 @@ public class LevelSelectView : BaseView {
 			case ConditionType.FinishTheGame: 
 				lable_LevelCondition[i].text= "Finish the game.[-]"; break;
 			case ConditionType.GetXplace:
-				string path = string.Empty;
+				string ordinalSuffix = string.Empty;
 				if(level.levelConditions[i].value == 1){
-					path = "st";
+					ordinalSuffix = "st";
 				}else if(level.levelConditions[i].value == 2){
-					path = "nd";
+					ordinalSuffix = "nd";
 				}else if(level.levelConditions[i].value == 3){
-					path = "rd";
+					ordinalSuffix = "rd";
 				}else{
-					path = "th";
+					ordinalSuffix = "th";
 				}
-				lable_LevelCondition[i].text = string.Format("Get {0}" + path + " place.", level.levelConditions[i].value); 
+				lable_LevelCondition[i].text = string.Format("Get {0}" + ordinalSuffix + " place.", level.levelConditions[i].value); 
 				break;
 			case ConditionType.LowFlyXs: 
 				lable_LevelCondition[i].text= string.Format("Low fly {0}s.", level.levelConditions[i].value); 

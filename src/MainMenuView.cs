@@ -210,7 +210,7 @@ public class MainMenuView : BaseView
         }
 
         AudioManager.Instance.PlayBtnClick();
-        var tweener = btn_Play.transform.DOShakeScale(.5f, .5f, 10, 90, true);
+        btn_Play.transform.DOShakeScale(.5f, .5f, 10, 90, true);
         StartCoroutine(PlayBtnDelay());
     }
 
@@ -232,7 +232,7 @@ public class MainMenuView : BaseView
     public void OnStoreBtnClick()
     {
         AudioManager.Instance.PlayBtnClick();
-        var tweener = btn_Store.transform.DOShakeScale(.5f, .5f, 10, 90, true);
+        btn_Store.transform.DOShakeScale(.5f, .5f, 10, 90, true);
         StartCoroutine(StoreBtnDelay());
 	}
 
@@ -317,74 +317,74 @@ public class MainMenuView : BaseView
 
         for (int i = 0; i < achvDB.AchievementList.Count; i++)
         {
-            Achievement tempAchv = achvDB.AchievementList[i];
-            int rp = 0;
+            Achievement achievement = achvDB.AchievementList[i];
+            int claimedMask = 0;
 
-            // rp is a bitmask of claimed tiers and stays 0 when the player has no record for this
-            // achievement.
-            if (MSingleton<PlayerData>.Instance.achievementsDictionary.ContainsKey(tempAchv.name))
+            // claimedMask is a bitmask of claimed tiers and stays 0 when the player has no record for
+            // this achievement.
+            if (MSingleton<PlayerData>.Instance.achievementsDictionary.ContainsKey(achievement.name))
             {
-                rp = MSingleton<PlayerData>.Instance.achievementsDictionary[tempAchv.name];
+                claimedMask = MSingleton<PlayerData>.Instance.achievementsDictionary[achievement.name];
             }
 
-            switch (tempAchv.name)
+            switch (achievement.name)
             {
                 case "Wingsuit Lover":
-                    if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.flyTimes, rp))
+                    if (canReceive(achievement, MSingleton<PlayerData>.Instance.flyTimes, claimedMask))
                     {
                             return true;
                     }
                     break;
                 case "Acrobats Master":
-                    if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.passRingNumber, rp))
+                    if (canReceive(achievement, MSingleton<PlayerData>.Instance.passRingNumber, claimedMask))
                     {
                             return true;
                     }
                     break;
                 case "Extreme Fanatics":
-                    if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.scoreInPickUpCollection, rp))
+                    if (canReceive(achievement, MSingleton<PlayerData>.Instance.scoreInPickUpCollection, claimedMask))
                     {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Star Collectors":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.starsNumber, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.starsNumber, claimedMask))
 	                {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Wingsuit Collectors":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.suitsDictionary.Count, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.suitsDictionary.Count, claimedMask))
 	                {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Helmet Collectors":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.helmets.Count, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.helmets.Count, claimedMask))
 	                {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Smoke Line Collectors":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.handTrails.Count, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.handTrails.Count, claimedMask))
 	                {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Perfect Wingsuit":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.suitUpgradeTimes, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.suitUpgradeTimes, claimedMask))
 	                {
 	                        return true;
 	                    
 	                }
 	                break;
 	            case "Gold Tycoon":
-	                if (canReceive(tempAchv, MSingleton<PlayerData>.Instance.Coins, rp))
+	                if (canReceive(achievement, MSingleton<PlayerData>.Instance.Coins, claimedMask))
 	                {
 	                        return true;
 	                    
@@ -396,15 +396,15 @@ public class MainMenuView : BaseView
 	}
 
     /// <summary>
-    /// Checks tiers 0 to 2; bit i of rp marks tier i as claimed. For example, with rp = 3 and value
-    /// at least the tier-2 target, only tier 2 (bit 4) qualifies.
+    /// Checks tiers 0 to 2; bit i of claimedMask marks tier i as claimed. For example, with
+    /// claimedMask = 3 and value at least the tier-2 target, only tier 2 (bit 4) qualifies.
     /// </summary>
-    bool canReceive(Achievement achieve, int value, int rp)
+    bool canReceive(Achievement achieve, int value, int claimedMask)
     {
         for (int i = 0; i < 3; i++)
         {
             if (achieve.achievementLevelsArray[i].target <= value &&
-                (rp & (int) Mathf.Pow(2, i)) == 0)
+                (claimedMask & (int) Mathf.Pow(2, i)) == 0)
             {
                 return true;
             }

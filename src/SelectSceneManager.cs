@@ -207,9 +207,8 @@ public class SelectSceneManager : MonoBehaviour
     /// </summary>
     public void AdaptiveBackgroundSprite()
     {
-        // Names are swapped: _widthScale is the height ratio and _heightScale the width ratio.
-        float _widthScale = (float)mRealScreenHeight / cDesignHeight;
-        float _heightScale = (float)mRealScreenWidth / cDesignWidth;
+        float _heightScale = (float)mRealScreenHeight / cDesignHeight;
+        float _widthScale = (float)mRealScreenWidth / cDesignWidth;
 
         int cellHeight = 0;
         int cellWidth = 0;
@@ -218,28 +217,28 @@ public class SelectSceneManager : MonoBehaviour
         // background fits; otherwise the larger one is used so it covers the screen.
         if (mRealScreenWidth < cDesignWidth && mRealScreenHeight < cDesignHeight)
         {
-            if (_widthScale <= _heightScale)
-            {
-                cellHeight = Mathf.RoundToInt(cDesignHeight * _widthScale);
-                cellWidth = Mathf.RoundToInt(cDesignWidth * _widthScale);
-            }
-            else
+            if (_heightScale <= _widthScale)
             {
                 cellHeight = Mathf.RoundToInt(cDesignHeight * _heightScale);
                 cellWidth = Mathf.RoundToInt(cDesignWidth * _heightScale);
+            }
+            else
+            {
+                cellHeight = Mathf.RoundToInt(cDesignHeight * _widthScale);
+                cellWidth = Mathf.RoundToInt(cDesignWidth * _widthScale);
             }
         }
         else
         {
-            if (_widthScale <= _heightScale)
-            {
-                cellHeight = Mathf.RoundToInt(cDesignHeight * _heightScale);
-                cellWidth = Mathf.RoundToInt(cDesignWidth * _heightScale);
-            }
-            else
+            if (_heightScale <= _widthScale)
             {
                 cellHeight = Mathf.RoundToInt(cDesignHeight * _widthScale);
                 cellWidth = Mathf.RoundToInt(cDesignWidth * _widthScale);
+            }
+            else
+            {
+                cellHeight = Mathf.RoundToInt(cDesignHeight * _heightScale);
+                cellWidth = Mathf.RoundToInt(cDesignWidth * _heightScale);
             }
         }
 
