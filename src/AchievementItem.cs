@@ -36,114 +36,114 @@ public class AchievementItem : MonoBehaviour
 	{
 		this.m_achievement = a;
 		this.lable_TaskName.text = "[b]" + a.name;
-		int num = 0;
+		int claimedMask = 0;
 		// The stored value is a bitmask of claimed levels: bit i means level i was paid. It is 0
 		// when the name is missing.
 		if (MSingleton<PlayerData>.Instance.achievementsDictionary.ContainsKey(a.name))
 		{
-			num = MSingleton<PlayerData>.Instance.achievementsDictionary[a.name];
+			claimedMask = MSingleton<PlayerData>.Instance.achievementsDictionary[a.name];
 		}
-		int num2 = 0;
-		int target = 0;
+		int reachedLevels = 0;
+		int stat = 0;
 		// The name selects the player stat compared with the level targets. An unknown name leaves
 		// zero stars and a stat of 0.
-		string text = a.name;
-		if (text != null)
+		string achievementName = a.name;
+		if (achievementName != null)
 		{
-			if (!(text == "Wingsuit Lover"))
+			if (!(achievementName == "Wingsuit Lover"))
 			{
-				if (!(text == "Acrobats Master"))
+				if (!(achievementName == "Acrobats Master"))
 				{
-					if (!(text == "Extreme Fanatics"))
+					if (!(achievementName == "Extreme Fanatics"))
 					{
-						if (!(text == "Star Collectors"))
+						if (!(achievementName == "Star Collectors"))
 						{
-							if (!(text == "Wingsuit Collectors"))
+							if (!(achievementName == "Wingsuit Collectors"))
 							{
-								if (!(text == "Helmet Collectors"))
+								if (!(achievementName == "Helmet Collectors"))
 								{
-									if (!(text == "Smoke Line Collectors"))
+									if (!(achievementName == "Smoke Line Collectors"))
 									{
-										if (!(text == "Perfect Wingsuit"))
+										if (!(achievementName == "Perfect Wingsuit"))
 										{
-											if (text == "Gold Tycoon")
+											if (achievementName == "Gold Tycoon")
 											{
-												target = MSingleton<PlayerData>.Instance.Coins;
-												num2 = this.SetStars(a, target);
+												stat = MSingleton<PlayerData>.Instance.Coins;
+												reachedLevels = this.SetStars(a, stat);
 											}
 										}
 										else
 										{
-											target = MSingleton<PlayerData>.Instance.suitUpgradeTimes;
-											num2 = this.SetStars(a, target);
+											stat = MSingleton<PlayerData>.Instance.suitUpgradeTimes;
+											reachedLevels = this.SetStars(a, stat);
 										}
 									}
 									else
 									{
-										target = MSingleton<PlayerData>.Instance.handTrails.Count;
-										num2 = this.SetStars(a, target);
+										stat = MSingleton<PlayerData>.Instance.handTrails.Count;
+										reachedLevels = this.SetStars(a, stat);
 									}
 								}
 								else
 								{
-									target = MSingleton<PlayerData>.Instance.helmets.Count;
-									num2 = this.SetStars(a, target);
+									stat = MSingleton<PlayerData>.Instance.helmets.Count;
+									reachedLevels = this.SetStars(a, stat);
 								}
 							}
 							else
 							{
-								target = MSingleton<PlayerData>.Instance.suitsDictionary.Count;
-								num2 = this.SetStars(a, target);
+								stat = MSingleton<PlayerData>.Instance.suitsDictionary.Count;
+								reachedLevels = this.SetStars(a, stat);
 							}
 						}
 						else
 						{
-							target = MSingleton<PlayerData>.Instance.starsNumber;
-							num2 = this.SetStars(a, target);
+							stat = MSingleton<PlayerData>.Instance.starsNumber;
+							reachedLevels = this.SetStars(a, stat);
 						}
 					}
 					else
 					{
-						target = MSingleton<PlayerData>.Instance.scoreInPickUpCollection;
-						num2 = this.SetStars(a, target);
+						stat = MSingleton<PlayerData>.Instance.scoreInPickUpCollection;
+						reachedLevels = this.SetStars(a, stat);
 					}
 				}
 				else
 				{
-					target = MSingleton<PlayerData>.Instance.passRingNumber;
-					num2 = this.SetStars(a, target);
+					stat = MSingleton<PlayerData>.Instance.passRingNumber;
+					reachedLevels = this.SetStars(a, stat);
 				}
 			}
 			else
 			{
-				target = MSingleton<PlayerData>.Instance.flyTimes;
-				num2 = this.SetStars(a, target);
+				stat = MSingleton<PlayerData>.Instance.flyTimes;
+				reachedLevels = this.SetStars(a, stat);
 			}
 		}
-		int num3 = 0;
+		int claimableLevel = 0;
 		// Becomes one plus the highest reached level still unclaimed, or 0. With 2 levels reached
 		// and mask 1, it is 2.
-		for (int i = 0; i < num2; i++)
+		for (int i = 0; i < reachedLevels; i++)
 		{
-			if ((num & (int)Mathf.Pow(2f, (float)i)) == 0)
+			if ((claimedMask & (int)Mathf.Pow(2f, i)) == 0)
 			{
-				num3 = i + 1;
+				claimableLevel = i + 1;
 			}
 		}
 		this.displayAchievementIndex = 0;
 		// With nothing to claim, the next level is shown: 1 level reached shows index 1. The cap
 		// of 2 needs at least three levels.
-		if (num3 == 0)
+		if (claimableLevel == 0)
 		{
-			this.displayAchievementIndex = Mathf.Clamp(num2, 0, 2);
+			this.displayAchievementIndex = Mathf.Clamp(reachedLevels, 0, 2);
 		}
 		else
 		{
-			this.displayAchievementIndex = Mathf.Clamp(num3 - 1, 0, 2);
+			this.displayAchievementIndex = Mathf.Clamp(claimableLevel - 1, 0, 2);
 		}
 		this.lable_TaskDescribe.text = "[00b5fd]" + string.Format(a.describe, "[-]" + a.achievementLevelsArray[this.displayAchievementIndex].target + "[00b5fd]");
 		// With all three levels reached and claimed, the progress and button are hidden.
-		if (num2 == 3 && num3 == 0)
+		if (reachedLevels == 3 && claimableLevel == 0)
 		{
 			this.taskProgressBar.SetActiveRecursively(false);
 			this.btn_Reward.gameObject.SetActiveRecursively(false);
@@ -165,7 +165,7 @@ public class AchievementItem : MonoBehaviour
 			}
 			// The button stays grey and unclickable until the shown level is reached and
 			// unclaimed.
-			if (num3 == 0)
+			if (claimableLevel == 0)
 			{
 				this.btn_Reward.GetComponent<UISprite>().spriteName = "Button_gray";
 				this.btn_Reward.collider.enabled = false;
@@ -175,17 +175,17 @@ public class AchievementItem : MonoBehaviour
 				this.btn_Reward.GetComponent<UISprite>().spriteName = "Button_Green2";
 				this.btn_Reward.collider.enabled = true;
 			}
-			int target2 = a.achievementLevelsArray[this.displayAchievementIndex].target;
+			int levelTarget = a.achievementLevelsArray[this.displayAchievementIndex].target;
 			// A stat of 75 against a target of 50 shows 50/50. A zero target leaves the bar empty
 			// instead of dividing by zero.
-			int num4 = Mathf.Clamp(target, 0, target2);
-			this.lable_TaskProgress.text = "[b]" + string.Format("{0}/{1}", num4, target2);
-			float num5 = 0f;
-			if (target2 > 0)
+			int shownStat = Mathf.Clamp(stat, 0, levelTarget);
+			this.lable_TaskProgress.text = "[b]" + string.Format("{0}/{1}", shownStat, levelTarget);
+			float progress = 0f;
+			if (levelTarget > 0)
 			{
-				num5 = (float)num4 / (float)target2;
+				progress = (float)shownStat / levelTarget;
 			}
-			this.sprite_currentProgress.transform.localScale = new Vector3(num5, -1f, 1f);
+			this.sprite_currentProgress.transform.localScale = new Vector3(progress, -1f, 1f);
 			if (a.achievementLevelsArray[this.displayAchievementIndex].rewardType == AchievementRewardType.SuperCoin)
 			{
 				this.sprite_rewardType.spriteName = "Icon_diamond";
@@ -202,14 +202,14 @@ public class AchievementItem : MonoBehaviour
 	/// Colours one star per level whose target is met and returns the count. sprite_Stars needs as
 	/// many entries as there are levels.
 	/// </summary>
-	private int SetStars(Achievement a, int target)
+	private int SetStars(Achievement a, int stat)
 	{
-		int num = 0;
+		int reachedLevels = 0;
 		for (int i = 0; i < a.achievementLevelsArray.Length; i++)
 		{
-			if (a.achievementLevelsArray[i].target <= target)
+			if (a.achievementLevelsArray[i].target <= stat)
 			{
-				num++;
+				reachedLevels++;
 				this.sprite_Stars[i].spriteName = "Star_small_color";
 			}
 			else
@@ -217,7 +217,7 @@ public class AchievementItem : MonoBehaviour
 				this.sprite_Stars[i].spriteName = "Star_small_empty";
 			}
 		}
-		return num;
+		return reachedLevels;
 	}
 
 	/// <summary>
@@ -230,11 +230,11 @@ public class AchievementItem : MonoBehaviour
 		ShortcutExtensions.DOShakeScale(this.btn_Reward.transform, 0.2f, 0.3f, 10, 90f, true);
 		if (MSingleton<PlayerData>.Instance.achievementsDictionary.ContainsKey(this.m_achievement.name))
 		{
-			MSingleton<PlayerData>.Instance.achievementsDictionary[this.m_achievement.name] += (int)Mathf.Pow(2f, (float)this.displayAchievementIndex);
+			MSingleton<PlayerData>.Instance.achievementsDictionary[this.m_achievement.name] += (int)Mathf.Pow(2f, this.displayAchievementIndex);
 		}
 		else
 		{
-			MSingleton<PlayerData>.Instance.AddAchievement(this.m_achievement.name, (int)Mathf.Pow(2f, (float)this.displayAchievementIndex));
+			MSingleton<PlayerData>.Instance.AddAchievement(this.m_achievement.name, (int)Mathf.Pow(2f, this.displayAchievementIndex));
 		}
 		// Any reward type other than Coin pays super coins.
 		if (this.m_achievement.achievementLevelsArray[this.displayAchievementIndex].rewardType == AchievementRewardType.Coin)

@@ -122,7 +122,7 @@ public class AchievementView : BaseView
 			//move left
 			scroll_OriginPos = scrollView.localPosition;
 			Vector3 scrollViewTargetPos = scrollView.localPosition;
-			Vector3 scrollViewStartPos = scrollView.localPosition - new Vector3((float)Screen.width,0f,0f);
+			Vector3 scrollViewStartPos = scrollView.localPosition - new Vector3(Screen.width,0f,0f);
 			NGUIMath.MoveRect(scrollView.GetComponent<UIRect>(),scrollViewStartPos.x - scrollView.localPosition.x, scrollViewStartPos.y - scrollView.localPosition.y);
 			TweenPosition.Begin(scrollView.gameObject, 0.5f, scrollViewTargetPos);
 
@@ -192,7 +192,7 @@ public class AchievementView : BaseView
 		TweenPosition.Begin(topPanel.gameObject, 0.2f, topPanelTargetPos);
 
 		//move left
-		Vector3 scrollTargetPos = scrollView.localPosition - new Vector3((float)Screen.width,0f,0f);
+		Vector3 scrollTargetPos = scrollView.localPosition - new Vector3(Screen.width,0f,0f);
 		TweenPosition.Begin(scrollView.gameObject, 0.3f, scrollTargetPos);
 
 		// 0.3 s matches the longer of the two exit tweens.

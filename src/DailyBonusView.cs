@@ -53,10 +53,10 @@ using QuavaVan;
 				// Each click handler is set by assignment rather than added, so opening the panel
 				// again does not stack handlers.
 				UIEventListener.Get(buttonBonus[i].gameObject).onClick = OnBonusBtnClick;
-				Transform t = (Transform)buttonBonus[i].Find("light");
-				if(t != null)
+				Transform lightTransform = buttonBonus[i].Find("light");
+				if(lightTransform != null)
 				{
-					lightArray[i] = t.gameObject;
+					lightArray[i] = lightTransform.gameObject;
 				}
 			}
             Init();
@@ -206,7 +206,7 @@ using QuavaVan;
 		/// </summary>
 		public static void ChangeButtonSpriteName(GameObject go,string spriteName)
 		{
-			UIWidget lbl = (UIWidget)go.transform.Find("count").GetComponent<UIWidget>();
+			UIWidget lbl = go.transform.Find("count").GetComponent<UIWidget>();
 			if(spriteName == "7days_frame1")
 			{
 				go.GetComponent<BoxCollider>().enabled = false;
@@ -241,41 +241,41 @@ using QuavaVan;
 		void Set2and7Bonus()
 		{
 			//set day2 bonus icon
-			UISprite s = buttonBonus[1].Find("image").GetComponent<UISprite>();
-			UIWidget lbl = ((Transform)buttonBonus[1].transform.Find("count")).GetComponent<UIWidget>();
+			UISprite day2Icon = buttonBonus[1].Find("image").GetComponent<UISprite>();
+			UIWidget day2Count = buttonBonus[1].transform.Find("count").GetComponent<UIWidget>();
 			
 			Helmet helmet = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.helmetDatabase[1];
 			if(MSingleton<PlayerData>.Instance.helmets.Contains(helmet.helmetName))
 			{
-				s.spriteName = "Gold1";
-				lbl.gameObject.SetActive(true);
-				lbl.GetComponent<UILabel>().text = "[b][i]X "+helmet.coinPrice/2;
+				day2Icon.spriteName = "Gold1";
+				day2Count.gameObject.SetActive(true);
+				day2Count.GetComponent<UILabel>().text = "[b][i]X "+helmet.coinPrice/2;
 			}
 			else 
 			{
-				s.spriteName = "7days_helmet";
-				lbl.gameObject.SetActive(false);
+				day2Icon.spriteName = "7days_helmet";
+				day2Count.gameObject.SetActive(false);
 			}
-			s.MakePixelPerfect();
+			day2Icon.MakePixelPerfect();
 
 
 			//set day7 bonus icon
-			UISprite s1 = buttonBonus[6].Find("image_coin").GetComponent<UISprite>();
-			UISprite s2 = buttonBonus[6].Find("image_suit").GetComponent<UISprite>();
-			UIWidget lbl1 = ((Transform)buttonBonus[6].transform.Find("count")).GetComponent<UIWidget>();
+			UISprite day7CoinIcon = buttonBonus[6].Find("image_coin").GetComponent<UISprite>();
+			UISprite day7SuitIcon = buttonBonus[6].Find("image_suit").GetComponent<UISprite>();
+			UIWidget day7Count = buttonBonus[6].transform.Find("count").GetComponent<UIWidget>();
 			Suit suit = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.suitDatabase[3];
 			if(MSingleton<PlayerData>.Instance.suitsDictionary.ContainsKey(suit.suitName))
 			{
-				s1.gameObject.SetActive(true);
-				s2.gameObject.SetActive(false);
-				lbl1.gameObject.SetActive(true);
-				lbl1.GetComponent<UILabel>().text = "[b][i]X "+suit.coinPrice/2;
+				day7CoinIcon.gameObject.SetActive(true);
+				day7SuitIcon.gameObject.SetActive(false);
+				day7Count.gameObject.SetActive(true);
+				day7Count.GetComponent<UILabel>().text = "[b][i]X "+suit.coinPrice/2;
 			}
 			else 
 			{
-				s1.gameObject.SetActive(false);
-				s2.gameObject.SetActive(true);
-				lbl1.gameObject.SetActive(false);
+				day7CoinIcon.gameObject.SetActive(false);
+				day7SuitIcon.gameObject.SetActive(true);
+				day7Count.gameObject.SetActive(false);
 			}
 		}
 

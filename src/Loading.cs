@@ -100,8 +100,8 @@ public class Loading : BaseView
     {
         // The value returned by BeginFade is inverted to get the wait, so a return of 2 waits 0.5
         // seconds.
-        float time = fading.BeginFade(-1);
-        float delayTime = 1 / time;
+        float fadeSpeed = fading.BeginFade(-1);
+        float delayTime = 1 / fadeSpeed;
         yield return new WaitForSeconds(delayTime);
 
         // Both singletons are destroyed only after the fade so the old UI stays visible while

@@ -103,10 +103,9 @@ public class PerformManager {
 			return ;
 		}
 
-		Quality q = QualityManager.CurrentQuality;
 		// Medium and High reach their own tier only at 800 pixels or more and drop to LOW below
 		// that. A value outside these four cases leaves performance as it was.
-		switch(q)
+		switch(QualityManager.CurrentQuality)
 		{
 		case Quality.Worst:
 		{

@@ -104,15 +104,15 @@ public class TerrainSelectView : BaseView {
 			int moreDiamonds = terrain.unlockSuperCoinPrice - PlayerData.Instance.SuperCoins;
 			// The first diamond pack (indexes 6 to 11) that covers the shortfall is offered, as on
 			// the level select.
-			int btn = 11;
+			int packIndex = 11;
 			for(int i= 6 ; i <= 11 ; i++){
 				if(Platform.coinCount[i] >= moreDiamonds){
-					btn = i;
+					packIndex = i;
 					break;
 				}
 			}
 
-			string content = string.Format(Consts.HintContent, moreDiamonds, "diamonds", Platform.coinCount[btn], Platform.prices[btn]);
+			string content = string.Format(Consts.HintContent, moreDiamonds, "diamonds", Platform.coinCount[packIndex], Platform.prices[packIndex]);
 			btn_Unlock.transform.DOShakeScale (0.2f, 0.3f,10, 90,true);
 			ContextManager.Instance.Push(new HintWindowContext(Consts.SuperCoinHintTitle, content, true, delegate() {
 				ContextManager.Instance.Push(new StoreMenuContext(false));

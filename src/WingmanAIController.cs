@@ -34,16 +34,16 @@ public class WingmanAIController : BaseController
 	private float maxNormalPower = 10f;
 
 	/// <summary>
-	/// Prepares this wingman for a run. w needs at least one point, because index 0 is read at
-	/// once.
+	/// Prepares this wingman for a run. waypoints needs at least one point, because index 0 is read
+	/// at once.
 	/// </summary>
-	public void RestWingmanAI(List<Vector3> w, LevelItemPoint spawnPoint, Transform player, Transform[] checkpoints, Level level, float mNormalPower, float mDivingPower)
+	public void RestWingmanAI(List<Vector3> waypoints, LevelItemPoint spawnPoint, Transform player, Transform[] checkpoints, Level level, float mNormalPower, float mDivingPower)
 	{
 		this._checkpoints = checkpoints;
 		this.ReachDestination = false;
 		base.transform.position = spawnPoint.position;
 		base.transform.rotation = spawnPoint.rotation;
-		this.m_waypoints = w;
+		this.m_waypoints = waypoints;
 		this.m_targetWaypointIndex = 0;
 		this.m_targetWaypoint = this.m_waypoints[this.m_targetWaypointIndex];
 		this.charAnimCtrl = base.GetComponent<CharAnimCtrl>();
@@ -69,10 +69,10 @@ public class WingmanAIController : BaseController
 
 	private void FixedUpdate()
 	{
-		float num = Vector3.Distance(base.transform.position, this.m_targetWaypoint);
+		float distance = Vector3.Distance(base.transform.position, this.m_targetWaypoint);
 		// Advance when within 30 units, or when the point is more than 70 degrees off the nose, so
 		// a missed point is skipped rather than circled.
-		if (num <= this.minDistanceToNextWaypoint || Vector3.Angle(base.transform.forward, this.m_targetWaypoint - base.transform.position) > 70f)
+		if (distance <= this.minDistanceToNextWaypoint || Vector3.Angle(base.transform.forward, this.m_targetWaypoint - base.transform.position) > 70f)
 		{
 			// Past the last point the wingman is switched off and the index stays on the last
 			// point.
@@ -88,33 +88,33 @@ public class WingmanAIController : BaseController
 			}
 		}
 		Debug.DrawLine(base.transform.position, this.m_targetWaypoint, Color.cyan);
-		Vector3 vector = base.transform.InverseTransformPoint(this.m_targetWaypoint);
+		Vector3 localTarget = base.transform.InverseTransformPoint(this.m_targetWaypoint);
 		// 57.29578 converts radians to degrees. This is the heading error, positive when the
 		// target lies to the local right.
-		float num2 = Mathf.Atan2(vector.x, vector.z) * 57.29578f;
-		float num3 = this.m_wingsuitController.PitchAngle * 57.29578f - Mathf.Atan2(vector.y, vector.z) * 57.29578f;
+		float headingError = Mathf.Atan2(localTarget.x, localTarget.z) * 57.29578f;
+		float pitchCommand = this.m_wingsuitController.PitchAngle * 57.29578f - Mathf.Atan2(localTarget.y, localTarget.z) * 57.29578f;
 		// Pitch command is the suit's pitch minus the target's elevation, held to 28..80 degrees.
-		num3 = Mathf.Clamp(num3, 28f, 80f);
+		pitchCommand = Mathf.Clamp(pitchCommand, 28f, 80f);
 		// From 28 to 54, pitch input goes from 1 to 0 with air brakes and 0.1 throttle. From 54 to
 		// 80 it goes from 0 to -1, with throttle five times its size, capped at 1. For example,
 		// 56.6 gives -0.1 and throttle 0.5.
-		if (num3 <= 54f)
+		if (pitchCommand <= 54f)
 		{
-			this.m_pitchInput = Mathf.InverseLerp(54f, 28f, num3);
+			this.m_pitchInput = Mathf.InverseLerp(54f, 28f, pitchCommand);
 			this.m_airBrakes = true;
 			this.m_throttleInput = 0.1f;
 			this.m_wingsuitController.MaxEnginePower = this.maxNormalPower;
 		}
 		else
 		{
-			this.m_pitchInput = -Mathf.InverseLerp(54f, 80f, num3);
+			this.m_pitchInput = -Mathf.InverseLerp(54f, 80f, pitchCommand);
 			this.m_airBrakes = false;
 			this.m_throttleInput = Mathf.Clamp(Mathf.Abs(this.m_pitchInput) * 5f, 0f, 1f);
 			this.m_wingsuitController.MaxEnginePower = this.maxDivingPower;
 		}
 		// The same unclamped degree value drives both yaw and roll.
-		this.m_yawInput = num2;
-		this.m_rollInput = num2;
+		this.m_yawInput = headingError;
+		this.m_rollInput = headingError;
 		this.m_wingsuitController.Move(this.m_rollInput, this.m_pitchInput, this.m_yawInput, this.m_throttleInput, this.m_airBrakes);
 		this.charAnimCtrl.SetPoseVariable(this.m_yawInput, this.m_pitchInput);
 	}
@@ -124,17 +124,17 @@ public class WingmanAIController : BaseController
 		base.transform.gameObject.layer = 14;
 		// Parts under the first child are made kinematic and their colliders disabled triggers, so
 		// they neither simulate nor collide.
-		Rigidbody[] componentsInChildren = base.transform.GetChild(0).GetComponentsInChildren<Rigidbody>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Rigidbody[] bodies = base.transform.GetChild(0).GetComponentsInChildren<Rigidbody>(true);
+		for (int i = 0; i < bodies.Length; i++)
 		{
-			componentsInChildren[i].isKinematic = true;
-			componentsInChildren[i].drag = 0.3f;
+			bodies[i].isKinematic = true;
+			bodies[i].drag = 0.3f;
 		}
-		Collider[] componentsInChildren2 = base.transform.GetChild(0).GetComponentsInChildren<Collider>(true);
-		for (int j = 0; j < componentsInChildren2.Length; j++)
+		Collider[] colliders = base.transform.GetChild(0).GetComponentsInChildren<Collider>(true);
+		for (int j = 0; j < colliders.Length; j++)
 		{
-			componentsInChildren2[j].isTrigger = true;
-			componentsInChildren2[j].enabled = false;
+			colliders[j].isTrigger = true;
+			colliders[j].enabled = false;
 		}
 		base.transform.GetChild(0).GetComponent<Animation>().enabled = true;
 	}
