@@ -17,8 +17,8 @@ public class CharCollisionCtrl : MonoBehaviour
     public event Action<int> OnScoreRingCollision;
     public event Action<float> OnTimeRingCollision;
 
-    float accelerate_Ring_Duration = 2f;
-    int score_Ring_Score = 100;
+    float accelerate_Ring_Duration = Consts.AccelerateRingBaseDuration;
+    int score_Ring_Score = Consts.ScoreRingBaseScore;
     float time_Ring_Time = 3f;
 
     void OnTriggerEnter(Collider other)
@@ -88,18 +88,18 @@ public class CharCollisionCtrl : MonoBehaviour
         player = GetComponent<PlayerController>();
     }
 
-    public void SetRingAccelerateDuration(float d)
+    public void SetRingAccelerateDuration(float duration)
     {
-        accelerate_Ring_Duration = d;
+        accelerate_Ring_Duration = duration;
     }
 
-    public void SetRingScore(int s)
+    public void SetRingScore(int score)
     {
-        score_Ring_Score = s;
+        score_Ring_Score = score;
     }
 
-    public void SetRingTime(float t)
+    public void SetRingTime(float time)
     {
-        time_Ring_Time = t;
+        time_Ring_Time = time;
     }
 }

@@ -30,11 +30,11 @@ public class DialogDailyBonus : Dialog, OnButtonClickListener
         windowData.destroyAfterHide = true;
         GameHelper.InitButtonClickListener(buttonClose, 100, this);
 
-        if (buttonBonus == null || buttonBonus.Length != 7)
+        if (buttonBonus == null || buttonBonus.Length != BONUS_ITEM_COUNT)
         {
-            buttonBonus = new Transform[7];
-            lightArray = new GameObject[7];
-            for (int i = 0; i < 7; i ++)
+            buttonBonus = new Transform[BONUS_ITEM_COUNT];
+            lightArray = new GameObject[BONUS_ITEM_COUNT];
+            for (int i = 0; i < BONUS_ITEM_COUNT; i ++)
             {
                 GameObject go = Instantiate(bonusItemPrefab) as GameObject;
                 go.transform.parent = itemRoot;
@@ -59,7 +59,7 @@ public class DialogDailyBonus : Dialog, OnButtonClickListener
             lightArray = new GameObject[BONUS_ITEM_COUNT];
         }
 
-        for (int i = 0; i < 7; i ++)
+        for (int i = 0; i < BONUS_ITEM_COUNT; i ++)
         {
             buttonBonus[i].Find("count").GetComponent<UILabel>().text = "" + dailyReward[i];
             buttonBonus[i].Find("day/Label").GetComponent<UILabel>().text = "DAY  "+ (1 + i);
@@ -88,8 +88,8 @@ public class DialogDailyBonus : Dialog, OnButtonClickListener
         }
         if (buttonId >= 0 && buttonId < buttonBonus.Length && bonusIndex >= 0)
         {
-            buttonBonus[bonusIndex % 7].GetComponent<UIButton>().enabled = false;
-        	DoodlePref.Instance.AddCoins(dailyReward[bonusIndex % 7]);
+            buttonBonus[bonusIndex % BONUS_ITEM_COUNT].GetComponent<UIButton>().enabled = false;
+        	DoodlePref.Instance.AddCoins(dailyReward[bonusIndex % BONUS_ITEM_COUNT]);
             Platform.SetBonusCount();
             Dismiss();
         }
@@ -102,21 +102,21 @@ public class DialogDailyBonus : Dialog, OnButtonClickListener
         if (bonusIndex == -1)
         {
             int got = Platform.GetBonusAlreadyGot();
-            got %= 7;
-            for (int i = 0; i < 7; i ++)
+            got %= BONUS_ITEM_COUNT;
+            for (int i = 0; i < BONUS_ITEM_COUNT; i ++)
             {
                 ChangeButtonSpriteName(buttonBonus[i].gameObject, i <= got ? bgYesterday : bgTomorrow);
                 NGUITools.SetActive(lightArray[i], false);
             }
             return;
         }
-        bonusIndex %= 7;
-        if (bonusIndex >= 0 && bonusIndex < 7)
+        bonusIndex %= BONUS_ITEM_COUNT;
+        if (bonusIndex >= 0 && bonusIndex < BONUS_ITEM_COUNT)
         {
             ChangeButtonSpriteName(buttonBonus[bonusIndex].gameObject, bgToday);
             NGUITools.SetActive(lightArray[bonusIndex], true);
         }
-        for (int i = 0; i < 7; i ++)
+        for (int i = 0; i < BONUS_ITEM_COUNT; i ++)
         {
             if (i != bonusIndex)
             {

@@ -9,8 +9,8 @@ using QuavaVan;
         public GameObject btn_moregame;
         public GameObject btn_no;
 
-        private float xx = 0;
-        private float yy = 0;
+        private float buttonOffsetX = 0;
+        private float verticalOffset = 0;
 
         public override void OnEnter(BaseContext context)
         {   
@@ -23,8 +23,8 @@ using QuavaVan;
 
             // Button spacing: with the platform's full-screen panel the title moves up 270 and the
             // buttons down 270; without it they stay near the centre.
-            yy = 270;
-            xx = 150;
+            verticalOffset = 270;
+            buttonOffsetX = 150;
 
             // Registered on every entry; when the platform's full-screen panel closes, MoveToPos
             // puts the buttons back in the centred layout.
@@ -32,18 +32,18 @@ using QuavaVan;
             if(Platform.IsFullScreenSmallReady())
             {
                 Platform.ShowFullScreenExitSmall();
-                title.transform.localPosition = new Vector3(0,yy,0);
-                btn_yes.transform.localPosition = new Vector3(-xx,-yy,0);
-                btn_moregame.transform.localPosition = new Vector3(0,-yy,0);
-                btn_no.transform.localPosition = new Vector3(xx,-yy,0);
+                title.transform.localPosition = new Vector3(0,verticalOffset,0);
+                btn_yes.transform.localPosition = new Vector3(-buttonOffsetX,-verticalOffset,0);
+                btn_moregame.transform.localPosition = new Vector3(0,-verticalOffset,0);
+                btn_no.transform.localPosition = new Vector3(buttonOffsetX,-verticalOffset,0);
                 Platform.HideFeatureView();
             }
             else
             {
                 title.transform.localPosition = new Vector3(0,100f,0);
-                btn_yes.transform.localPosition = new Vector3(-xx,0,0);
+                btn_yes.transform.localPosition = new Vector3(-buttonOffsetX,0,0);
                 btn_moregame.transform.localPosition = new Vector3(0,0,0);
-                btn_no.transform.localPosition = new Vector3(xx,0,0);
+                btn_no.transform.localPosition = new Vector3(buttonOffsetX,0,0);
                 Platform.ShowFeatureView();
             }
         }
@@ -95,8 +95,8 @@ using QuavaVan;
             if(!gameObject.active)
                 return;
                 TweenPosition.Begin(title,0.2f,new Vector3(0,100f,0));
-                TweenPosition.Begin(btn_yes,0.2f,new Vector3(-xx,0,0));
+                TweenPosition.Begin(btn_yes,0.2f,new Vector3(-buttonOffsetX,0,0));
                 TweenPosition.Begin(btn_moregame,0.2f,new Vector3(0,0,0));
-                TweenPosition.Begin(btn_no,0.2f,new Vector3(xx,0,0));         
+                TweenPosition.Begin(btn_no,0.2f,new Vector3(buttonOffsetX,0,0));         
         }
     }

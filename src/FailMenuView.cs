@@ -21,11 +21,11 @@ public class FailMenuView : BaseView
     {
         this.m_cameraFade = Camera.main.GetComponent<CameraFade>();
         this.m_cameraFade.enabled = true;
-        FailMenuContext context2 = (FailMenuContext) context;
+        FailMenuContext failContext = (FailMenuContext) context;
         // Starts one screen width off to the left so the tween slides the window in to the centre.
-        this.failWindow.localPosition = new Vector3((float) -Screen.width, 0f, 0f);
+        this.failWindow.localPosition = new Vector3(-Screen.width, 0f, 0f);
         this.failWindow.DOLocalMoveX(0f, 0.5f, false).SetEase(Ease.OutBack, 1f, 0f);
-        MSingleton<FlurryAnalysis>.Instance.DieEvent(context2.gameSceneManager.curLevel.levelName);
+        MSingleton<FlurryAnalysis>.Instance.DieEvent(failContext.gameSceneManager.curLevel.levelName);
         base.gameObject.SetActive(true);
         if (PlayerPrefs.GetInt("isFirstLevelBeginnerGuidComplete", 0) == 1)
         {
@@ -57,10 +57,10 @@ public class FailMenuView : BaseView
                 // does not own; if all are owned, no hint is pushed.
                 for (int i = suitIndex + 1; i < MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.suitDatabase.Length; i++)
                 {
-                    Suit s = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.suitDatabase[i];
-                    if (!MSingleton<PlayerData>.Instance.suitsDictionary.ContainsKey(s.suitName))
+                    Suit suit = MSingleton<PlayerSelectedInfo>.Instance.CharacterDataBaseAsset.suitDatabase[i];
+                    if (!MSingleton<PlayerData>.Instance.suitsDictionary.ContainsKey(suit.suitName))
                     {
-                        MSingleton<ContextManager>.Instance.Push(new StoreHintWindowContext("Do you want a better wingsuit?", context2.gameSceneManager, s));
+                        MSingleton<ContextManager>.Instance.Push(new StoreHintWindowContext("Do you want a better wingsuit?", failContext.gameSceneManager, suit));
                         break;
                     }
                 }
@@ -121,7 +121,7 @@ public class FailMenuView : BaseView
         // so it still runs while time is scaled.
         Time.timeScale = 1f;
         DOTween.To(new DOGetter<float>(m_cameraFade.GetFadeAlpha), new DOSetter<float>(m_cameraFade.SetFadeTexAlpha), 1f, 0.3f);
-        this.failWindow.DOLocalMoveX((float) -Screen.width, 0.3f, false).SetUpdate<Tweener>(true).OnComplete(delegate {
+        this.failWindow.DOLocalMoveX(-Screen.width, 0.3f, false).SetUpdate<Tweener>(true).OnComplete(delegate {
             // Every context is popped before the player is destroyed and the scene manager
             // re-enters, so no menu is left on the stack.
             while (MSingleton<ContextManager>.Instance.PeekOrNull() != null)

@@ -71,7 +71,7 @@ public class Sleep_State : State<Man>{
 		Debug.Log ("man----StartSleep");
 	}
 
-	public override void Exit (Man t){
+	public override void Exit (Man man){
 		Debug.Log ("man----EndSleep");
 	}
 }
@@ -105,8 +105,7 @@ public class GoHome_State : State<Man>{
 	}
 
 	public override bool OnMessage(Man man,Message message){
-		MessageType type = message.msg;
-		switch (type) {
+		switch (message.msg) {
 		case MessageType.MSG_GOHOMEOK:
 			Debug.Log ("man bath");
 			man.getStateMachine ().ChangeState (Man.Sleep_State);
@@ -126,8 +125,7 @@ public class GoOut_State : State<Man>{
 	}
 
 	public override  bool OnMessage (Man man,Message message){
-		MessageType type = message.msg;
-		switch (type) {
+		switch (message.msg) {
 		case MessageType.MSG_GOOUTOK:
 			Debug.Log ("man eat food");
 			man.getStateMachine ().ChangeState (Man.Work_State);

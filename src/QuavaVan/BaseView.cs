@@ -74,9 +74,9 @@ namespace QuavaVan
 			// Turns the screen pixels into UI units. For a 1080x1920 screen with active height
 			// 853, the factor is 853/1920, which gives about 480x853. The parent must hold a
 			// UIRoot.
-			float num = (float)base.transform.parent.GetComponent<UIRoot>().activeHeight / (float)Screen.height;
-			this.mRealScreenWidth = Mathf.CeilToInt((float)Screen.width * num);
-			this.mRealScreenHeight = Mathf.CeilToInt((float)Screen.height * num);
+			float uiUnitsPerPixel = (float)base.transform.parent.GetComponent<UIRoot>().activeHeight / Screen.height;
+			this.mRealScreenWidth = Mathf.CeilToInt(Screen.width * uiUnitsPerPixel);
+			this.mRealScreenHeight = Mathf.CeilToInt(Screen.height * uiUnitsPerPixel);
 		}
 
 		private void AdaptiveFullScreenWidget()
@@ -100,9 +100,9 @@ namespace QuavaVan
 		{
 			// On screens taller than 480x800, the design width is kept and the height grows. For
 			// 1080x1920, 480/1080*1920 rounds to 853. Other screens use 800.
-			if (Convert.ToSingle(Screen.height) / (float)Screen.width > Convert.ToSingle(this.cDesignHeight) / (float)this.cDesignWidth)
+			if (Convert.ToSingle(Screen.height) / Screen.width > Convert.ToSingle(this.cDesignHeight) / this.cDesignWidth)
 			{
-				uiRoot.manualHeight = Mathf.RoundToInt(Convert.ToSingle(this.cDesignWidth) / (float)Screen.width * (float)Screen.height);
+				uiRoot.manualHeight = Mathf.RoundToInt(Convert.ToSingle(this.cDesignWidth) / Screen.width * Screen.height);
 			}
 			else
 			{
@@ -115,32 +115,32 @@ namespace QuavaVan
 			// If either side reaches the design size, the background scales by the larger ratio;
 			// otherwise by the smaller. "width" holds the scaled design height, which is why the
 			// arguments are passed in that order.
-			float num = (float)this.mRealScreenHeight / (float)this.cDesignHeight;
-			float num2 = (float)this.mRealScreenWidth / (float)this.cDesignWidth;
+			float heightScale = (float)this.mRealScreenHeight / this.cDesignHeight;
+			float widthScale = (float)this.mRealScreenWidth / this.cDesignWidth;
 			int width = 0;
 			int height = 0;
 			if (this.mRealScreenWidth >= this.cDesignWidth || this.mRealScreenHeight >= this.cDesignHeight)
 			{
-				if (num <= num2)
+				if (heightScale <= widthScale)
 				{
-					width = Mathf.RoundToInt((float)this.cDesignHeight * num2);
-					height = Mathf.RoundToInt((float)this.cDesignWidth * num2);
+					width = Mathf.RoundToInt(this.cDesignHeight * widthScale);
+					height = Mathf.RoundToInt(this.cDesignWidth * widthScale);
 				}
 				else
 				{
-					width = Mathf.RoundToInt((float)this.cDesignHeight * num);
-					height = Mathf.RoundToInt((float)this.cDesignWidth * num);
+					width = Mathf.RoundToInt(this.cDesignHeight * heightScale);
+					height = Mathf.RoundToInt(this.cDesignWidth * heightScale);
 				}
 			}
-			else if (num <= num2)
+			else if (heightScale <= widthScale)
 			{
-				width = Mathf.RoundToInt((float)this.cDesignHeight * num);
-				height = Mathf.RoundToInt((float)this.cDesignWidth * num);
+				width = Mathf.RoundToInt(this.cDesignHeight * heightScale);
+				height = Mathf.RoundToInt(this.cDesignWidth * heightScale);
 			}
 			else
 			{
-				width = Mathf.RoundToInt((float)this.cDesignHeight * num2);
-				height = Mathf.RoundToInt((float)this.cDesignWidth * num2);
+				width = Mathf.RoundToInt(this.cDesignHeight * widthScale);
+				height = Mathf.RoundToInt(this.cDesignWidth * widthScale);
 			}
 			this.background.SetDimensions(height, width);
 		}
