@@ -21,14 +21,14 @@ public class CheckPoints : MonoBehaviour {
     void DrawArrowEnd(Vector3 original, Vector3 direction, float arrowLength, float arrowAngle, Color color) {
         // Each head edge is the back vector tilted by arrowAngle in the ray's frame. Two tilts
         // about X and two about Y give a four-pronged head.
-        Vector3 right = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(arrowAngle, 0, 0)) * Vector3.back;
-        Vector3 left = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(-arrowAngle, 0, 0)) * Vector3.back;
-        Vector3 up = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0, arrowAngle, 0)) * Vector3.back;
-        Vector3 down = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0, -arrowAngle, 0)) * Vector3.back;
+        Vector3 barbUp = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(arrowAngle, 0, 0)) * Vector3.back;
+        Vector3 barbDown = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(-arrowAngle, 0, 0)) * Vector3.back;
+        Vector3 barbLeft = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0, arrowAngle, 0)) * Vector3.back;
+        Vector3 barbRight = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0, -arrowAngle, 0)) * Vector3.back;
         // Head lines start at the ray tip and are arrowLength long.
-        Gizmos.DrawRay(original + direction, right * arrowLength);
-        Gizmos.DrawRay(original + direction, left * arrowLength);
-        Gizmos.DrawRay(original + direction, up * arrowLength);
-        Gizmos.DrawRay(original + direction, down * arrowLength);
+        Gizmos.DrawRay(original + direction, barbUp * arrowLength);
+        Gizmos.DrawRay(original + direction, barbDown * arrowLength);
+        Gizmos.DrawRay(original + direction, barbLeft * arrowLength);
+        Gizmos.DrawRay(original + direction, barbRight * arrowLength);
     }
 }

@@ -18,10 +18,8 @@ public class StartSceneCamera : MonoBehaviour
         transform.rotation = waypoints[0].rotation;
 
 		var seq = DOTween.Sequence();
-		var t1 = transform.DOMove(waypoints[1].position, 1000f);
-		seq.Append(t1);
-		var rtween = transform.DORotateQuaternion(waypoints[1].rotation, 1000f);
-		seq.Join(rtween);
+		seq.Append(transform.DOMove(waypoints[1].position, 1000f));
+		seq.Join(transform.DORotateQuaternion(waypoints[1].rotation, 1000f));
 		seq.SetLoops(-1);
 
 	}

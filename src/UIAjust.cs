@@ -13,7 +13,7 @@ public class UIAjust : MonoBehaviour
 
 	public void SetScreenSize(Transform target)
 	{
-		float unitsPerPixel = (float)GameObject.Find("UI Root").GetComponent<UIRoot>().activeHeight / (float)Screen.height;
+		float unitsPerPixel = (float)GameObject.Find("UI Root").GetComponent<UIRoot>().activeHeight / Screen.height;
 		float scale = Math.Min(Screen.width * unitsPerPixel / designWidth, Screen.height * unitsPerPixel / designHeight);
 		target.localScale = target.localScale * scale;
 	}

@@ -25,13 +25,13 @@ public class Waypoints : MonoBehaviour
 	{
 		// Each barb points back along the direction, tilted 35 degrees up, down, left and right,
 		// and starts at original + direction, the ray's tip.
-		Vector3 a = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(arrowAngle, 0f, 0f)) * Vector3.back;
-		Vector3 a2 = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(-arrowAngle, 0f, 0f)) * Vector3.back;
-		Vector3 a3 = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0f, arrowAngle, 0f)) * Vector3.back;
-		Vector3 a4 = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0f, -arrowAngle, 0f)) * Vector3.back;
-		Gizmos.DrawRay(original + direction, a * arrowLength);
-		Gizmos.DrawRay(original + direction, a2 * arrowLength);
-		Gizmos.DrawRay(original + direction, a3 * arrowLength);
-		Gizmos.DrawRay(original + direction, a4 * arrowLength);
+		Vector3 barbUp = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(arrowAngle, 0f, 0f)) * Vector3.back;
+		Vector3 barbDown = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(-arrowAngle, 0f, 0f)) * Vector3.back;
+		Vector3 barbLeft = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0f, arrowAngle, 0f)) * Vector3.back;
+		Vector3 barbRight = Quaternion.LookRotation(direction) * Quaternion.Euler(new Vector3(0f, -arrowAngle, 0f)) * Vector3.back;
+		Gizmos.DrawRay(original + direction, barbUp * arrowLength);
+		Gizmos.DrawRay(original + direction, barbDown * arrowLength);
+		Gizmos.DrawRay(original + direction, barbLeft * arrowLength);
+		Gizmos.DrawRay(original + direction, barbRight * arrowLength);
 	}
 }

@@ -27,8 +27,8 @@ namespace QuavaVan
 				view.OnPause(context);
 			}
 			this._contextStack.Push(nextContext);
-			BaseView view2 = MSingleton<UIManager>.Instance.GetSingleUI(nextContext.ViewType).GetComponent<BaseView>();
-			view2.OnEnter(nextContext);
+			BaseView nextView = MSingleton<UIManager>.Instance.GetSingleUI(nextContext.ViewType).GetComponent<BaseView>();
+			nextView.OnEnter(nextContext);
 		}
 
 		public void Pop()
@@ -44,9 +44,9 @@ namespace QuavaVan
 			// resumed.
 			if (this._contextStack.Count != 0)
 			{
-				BaseContext context2 = this._contextStack.Peek();
-				BaseView view2 = MSingleton<UIManager>.Instance.GetSingleUI(context2.ViewType).GetComponent<BaseView>();
-				view2.OnResume(context2);
+				BaseContext exposedContext = this._contextStack.Peek();
+				BaseView exposedView = MSingleton<UIManager>.Instance.GetSingleUI(exposedContext.ViewType).GetComponent<BaseView>();
+				exposedView.OnResume(exposedContext);
 			}
 		}
 

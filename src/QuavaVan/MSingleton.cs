@@ -9,7 +9,7 @@ namespace QuavaVan
 		public static void Create()
 		{
 			// The true flag lets Activator call non-public constructors, such as ContextManager's.
-			MSingleton<T>._instance = (T)((object)Activator.CreateInstance(typeof(T), true));
+			MSingleton<T>._instance = (T)Activator.CreateInstance(typeof(T), true);
 		}
 
 		public static T Instance
@@ -27,7 +27,7 @@ namespace QuavaVan
 		public static void Destroy()
 		{
 			// The next Instance access creates a new one.
-			MSingleton<T>._instance = (T)((object)null);
+			MSingleton<T>._instance = null;
 		}
 	}
 }
