@@ -9,8 +9,6 @@ using QuavaVan;
 //角色碰撞之后的效果功能，需要就挂载到角色模型上
 public class CharCollisionCtrl : MonoBehaviour
 {
-    private static Dictionary<string, int> cz;
-
     LevelType curLevelType;
     PlayerController player;
 

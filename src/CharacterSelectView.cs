@@ -1364,7 +1364,7 @@ public class CharacterSelectView : BaseView
 				break;
 			}
 		}
-		string infoContent = string.Format(Consts.HintContent, new object[]
+		string infoContent = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", new object[]
 		{
 			lackOfMoney,
 			"coins",
@@ -1379,7 +1379,7 @@ public class CharacterSelectView : BaseView
 
 	private void ShowSuperCoinHint(int lackOfMoney)
 	{
-		string title = Consts.SuperCoinHintTitle;
+		string title = "Not enough diamonds!";
 		int packIndex = 11;
 		// Diamond packs occupy indices 6..11, chosen the same way with pack 11 as the fallback.
 		for (int i = 6; i <= 11; i++)
@@ -1390,7 +1390,7 @@ public class CharacterSelectView : BaseView
 				break;
 			}
 		}
-		string infoContent = string.Format(Consts.HintContent, new object[]
+		string infoContent = string.Format("You need {0} more {1}.\nBuy {2} for US $ {3}?", new object[]
 		{
 			lackOfMoney,
 			"diamonds",

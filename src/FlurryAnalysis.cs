@@ -109,17 +109,14 @@ public class FlurryAnalysis
 		Platform.FlurryLogEventMap(Title_Level, Name_Level_Pause, levelid);
 	}
 
-    /// <summary>
-    /// Amounts arrive as strings, so callers convert them before logging.
-    /// </summary>
-    public void CoinChargeEvent(string coinValue)
+    public void CoinChargeEvent(string skuId)
     {
-        Platform.FlurryLogEventMap(Title_Charge, Name_Charge_Coin, coinValue);
+        Platform.FlurryLogEventMap(Title_Charge, Name_Charge_Coin, skuId);
     }
 
-    public void SuperCoinChargeEvent(string superCoinValue)
+    public void SuperCoinChargeEvent(string skuId)
     {
-        Platform.FlurryLogEventMap(Title_Charge, Name_Charge_SuperCoin, superCoinValue);
+        Platform.FlurryLogEventMap(Title_Charge, Name_Charge_SuperCoin, skuId);
     }
 
     public void PurchaseHelmetEvent(string helmetid)

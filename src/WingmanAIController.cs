@@ -89,10 +89,9 @@ public class WingmanAIController : BaseController
 		}
 		Debug.DrawLine(base.transform.position, this.m_targetWaypoint, Color.cyan);
 		Vector3 localTarget = base.transform.InverseTransformPoint(this.m_targetWaypoint);
-		// 57.29578 converts radians to degrees. This is the heading error, positive when the
-		// target lies to the local right.
-		float headingError = Mathf.Atan2(localTarget.x, localTarget.z) * 57.29578f;
-		float pitchCommand = this.m_wingsuitController.PitchAngle * 57.29578f - Mathf.Atan2(localTarget.y, localTarget.z) * 57.29578f;
+		// This is the heading error in degrees, positive when the target lies to the local right.
+		float headingError = Mathf.Atan2(localTarget.x, localTarget.z) * Mathf.Rad2Deg;
+		float pitchCommand = this.m_wingsuitController.PitchAngle * Mathf.Rad2Deg - Mathf.Atan2(localTarget.y, localTarget.z) * Mathf.Rad2Deg;
 		// Pitch command is the suit's pitch minus the target's elevation, held to 28..80 degrees.
 		pitchCommand = Mathf.Clamp(pitchCommand, 28f, 80f);
 		// From 28 to 54, pitch input goes from 1 to 0 with air brakes and 0.1 throttle. From 54 to
